@@ -1,0 +1,25 @@
+using RenlaTo.Platform.SDK.Api.General;
+using RenlaTo.Platform.SDK.Client;
+using RenlaTo.Platform.SDK.Model.General.Auth;
+using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.AI.WordDocument;
+using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.AI.WordDocument.General;
+using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.General;
+using RestSharp;
+using Newtonsoft.Json;
+using RenlaTo.Platform.SDK.IO.WordDocument;
+using RenlaTo.Platform.SDK.Model.General.IO;
+
+namespace RenlaTo.Platform.SDK.Api.Lighthouse.Functions
+{
+    /// <summary>
+    /// This class is internal and not derived from BaseApi, so it holds no connection settings and
+    /// makes no service calls.
+    /// </summary>
+    internal class WordDocumentsApi
+    {
+        public WordDocumentsApi()
+        {
+            
+        }        
+    }
+}
