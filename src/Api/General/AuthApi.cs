@@ -7,7 +7,6 @@ using RestSharp;
 using RenlaTo.Platform.SDK.Model.General.Auth;
 using RenlaTo.Platform.SDK.Model.General.Entity;
 using Newtonsoft.Json;
-using RenlaTo.Platform.SDK.Model.General.IO;
 using System.Net;
 using System.Threading.Tasks;
 

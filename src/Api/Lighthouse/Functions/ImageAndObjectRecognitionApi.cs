@@ -1,6 +1,5 @@
 using RenlaTo.Platform.SDK.Client;
 using RenlaTo.Platform.SDK.Model.General.Auth;
-using RenlaTo.Platform.SDK.Model.General.IO;
 using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.AI.ImageAndObjectRecognition;
 using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.General;
 using RestSharp;

@@ -1,13 +1,9 @@
 using RenlaTo.Platform.SDK.Api.General;
 using RenlaTo.Platform.SDK.Client;
 using RenlaTo.Platform.SDK.Model.General.Auth;
-using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.AI.WordDocument;
-using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.AI.WordDocument.General;
 using RenlaTo.Platform.SDK.Model.Lighthouse.Functions.General;
 using RestSharp;
 using Newtonsoft.Json;
-using RenlaTo.Platform.SDK.IO.WordDocument;
-using RenlaTo.Platform.SDK.Model.General.IO;
 
 namespace RenlaTo.Platform.SDK.Api.Lighthouse.Functions
 {

@@ -1,0 +1,43 @@
+using RenlaTo.Platform.SDK.Api.General;
+using RenlaTo.Platform.SDK.Model.General.Auth;
+
+namespace RenlaTo.Platform.SDK.HelperMethods.General
+{
+    /// <summary>
+    /// Hands the helpers the token refresh that fits the user's sign-in.
+    /// </summary>
+    public class AuthManager
+    {
+        public static AuthManager Instance { get; } = new AuthManager();
+
+        public AuthMethods GetAuthMethods(UserInfo userInfo, bool isCloud = false)
+        {
+            return new AuthMethods(isCloud);
+        }
+    }
+
+    /// <summary>
+    /// Refreshes an enterprise token at userInfo.ServerUrl, or a cloud token at
+    /// userInfo.LoginUrl, and writes the new pair back into userInfo.
+    /// </summary>
+    public class AuthMethods
+    {
+        private readonly bool _isCloud;
+
+        public AuthMethods(bool isCloud)
+        {
+            _isCloud = isCloud;
+        }
+
+        public void RefreshToken(UserInfo userInfo)
+        {
+            var authApi = new AuthApi(userInfo.ServerUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.ServerSessionCookie);
+            var tokens = _isCloud
+                ? authApi.RefreshCloudToken(userInfo.LoginUrl, userInfo.RefreshToken).GetAwaiter().GetResult().Data
+                : authApi.RefreshEnterpriseToken(userInfo.ApiVersion,
+                    new RefreshModel { Token = userInfo.Token, RefreshToken = userInfo.RefreshToken }).GetAwaiter().GetResult().Data;
+            userInfo.Token = tokens.Token;
+            userInfo.RefreshToken = tokens.RefreshToken;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenlaTo.Platform.SDK.Model.Server.Alerts
+{
+    public enum AlertType
+    {
+        Information,
+        Warning,
+        Error
+    }
+}

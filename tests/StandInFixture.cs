@@ -1,0 +1,52 @@
+using RenlaTo.Platform.SDK.Api.General;
+using RenlaTo.Platform.SDK.Model.General.Auth;
+using RenlaTo.Platform.StandIn;
+using Xunit;
+
+namespace RenlaTo.Platform.SDK.Tests;
+
+/// <summary>
+/// One stand-in for all tests, on a free port of 127.0.0.1. The tests run one at a time, since
+/// some change the stand-in's token lifetime.
+/// </summary>
+public class StandInFixture : IAsyncLifetime
+{
+    public const string UserName = "admin";
+    public const string Password = "Admin-Passw0rd!";
+
+    public StandInServer Server { get; private set; }
+
+    public string Url { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        Server = StandInServer.Create("--urls", "http://127.0.0.1:0");
+        Url = await Server.StartAsync();
+    }
+
+    public Task DisposeAsync() => Server.App.StopAsync();
+
+    /// <summary>
+    /// Signs the seeded user in anew, so the test has a session of its own.
+    /// </summary>
+    public UserInfo SignIn()
+    {
+        var result = new AuthApi(Url, null, true, null)
+            .GetEnterpriseToken("1", new Login { UserName = UserName, Password = Password }).Result.Data;
+        return new UserInfo
+        {
+            ServerUrl = Url,
+            LighthouseUrl = Url,
+            HeartbeatUrl = Url,
+            LoginUrl = Url,
+            ApiVersion = "1",
+            Token = result.Token,
+            RefreshToken = result.RefreshToken
+        };
+    }
+}
+
+[CollectionDefinition(nameof(StandInCollection), DisableParallelization = true)]
+public class StandInCollection : ICollectionFixture<StandInFixture>
+{
+}
