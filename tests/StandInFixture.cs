@@ -12,7 +12,7 @@ namespace RenlaTo.Platform.SDK.Tests;
 public class StandInFixture : IAsyncLifetime
 {
     public const string UserName = "admin";
-    public const string Password = "Admin-Passw0rd!";
+    public const string Password = "Admin-Passw0rd";
 
     public StandInServer Server { get; private set; }
 

@@ -1,4 +1,5 @@
-// Part of the stand-in for the platform's services: sign-in, enterprise and cloud.
+// Part of the stand-in for the platform's services: sign-in, enterprise and cloud, and the
+// service registrations.
 using RenlaTo.Platform.SDK.Model.General.Auth;
 
 namespace RenlaTo.Platform.StandIn;
@@ -11,11 +12,7 @@ public static class AuthRoutes
 
         open.MapPost("/Auth/token", async (HttpRequest request) =>
         {
-            var login = await Http.Body<Login>(request);
-            var user = state.Users.FirstOrDefault(u =>
-                (string.Equals(u.UserName, login?.UserName, StringComparison.OrdinalIgnoreCase)
-                 || string.Equals(u.Email, login?.UserName, StringComparison.OrdinalIgnoreCase))
-                && u.Password == login.Password);
+            var user = state.UserOf(await Http.Body<Login>(request));
             if (user == null)
                 return Results.StatusCode(401);
             var session = state.Issue(user);
@@ -30,6 +27,27 @@ public static class AuthRoutes
             });
         });
 
+        open.MapPost("/Auth/Refresh", async (HttpRequest request) =>
+        {
+            var pair = await Http.Body<RefreshModel>(request);
+            var session = state.Refresh(pair?.RefreshToken, pair?.Token ?? "");
+            return session == null ? Results.StatusCode(401) : Http.Json(new { jwt = session.Token, refreshToken = session.RefreshToken });
+        });
+
+        open.MapPost("/auth/machine/token", async (HttpRequest request) =>
+        {
+            var user = state.UserOf(await Http.Body<Login>(request));
+            return user == null ? Results.StatusCode(401) : CloudTokens(state.Issue(user));
+        });
+
+        open.MapGet("/Auth/machine/RefreshToken/{refreshToken}", (string refreshToken) =>
+        {
+            var session = state.Refresh(refreshToken);
+            return session == null ? Results.StatusCode(401) : CloudTokens(session);
+        });
+
+        open.MapGet("/ServiceRegistration", (HttpRequest request) => Http.Page(state.ServiceRegistrations, request));
+
         signedIn.MapGet("/Auth/GetUserInfo", (HttpRequest request) =>
         {
             var session = state.SessionOf(request);
@@ -42,5 +60,8 @@ public static class AuthRoutes
                 MyOrganizations = session.User.Organizations
             });
         });
-    }
+        }
+
+    private static IResult CloudTokens(Session session) =>
+        Http.Json(new AuthTokenViewModel { AccessToken = session.Token, RefreshToken = session.RefreshToken });
 }

@@ -45,6 +45,7 @@ public class StandInServer
         var signedIn = app.MapGroup("/api/v{apiVersion}").AddEndpointFilter(async (context, next) =>
             state.SessionOf(context.HttpContext.Request) == null ? Results.StatusCode(401) : await next(context));
         AuthRoutes.Map(open, signedIn, state);
+        QueueRoutes.Map(signedIn, state);
         return new StandInServer(app, state);
     }
 

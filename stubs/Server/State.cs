@@ -2,7 +2,10 @@
 // seed.json. Tests may read it and add to it.
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
+using RenlaTo.Platform.SDK.Model;
+using RenlaTo.Platform.SDK.Model.General.Auth;
 using RenlaTo.Platform.SDK.Model.Server.Organizations;
+using RenlaTo.Platform.SDK.Model.Server.Queues;
 
 namespace RenlaTo.Platform.StandIn;
 
@@ -32,6 +35,10 @@ public class State
 
     public List<SeedUser> Users { get; set; } = new();
 
+    public List<ServiceRegistration> ServiceRegistrations { get; set; } = new();
+
+    public List<Queue> Queues { get; } = new();
+
     /// <summary>
     /// Method and path of every request, in the order they came.
     /// </summary>
@@ -49,8 +56,17 @@ public class State
         var seed = JObject.Parse(reader.ReadToEnd());
         var state = new State();
         state.Users = seed["users"].ToObject<List<SeedUser>>();
+        state.ServiceRegistrations = seed["serviceRegistrations"].ToObject<List<ServiceRegistration>>();
         return state;
     }
+
+    /// <summary>
+    /// The user with this name or email and this password; null when there is none.
+    /// </summary>
+    public SeedUser UserOf(Login login) => Users.FirstOrDefault(user =>
+        (string.Equals(user.UserName, login?.UserName, StringComparison.OrdinalIgnoreCase)
+         || string.Equals(user.Email, login?.UserName, StringComparison.OrdinalIgnoreCase))
+        && user.Password == login.Password);
 
     public Session Issue(SeedUser user)
     {

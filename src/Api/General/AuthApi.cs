@@ -122,9 +122,10 @@ namespace RenlaTo.Platform.SDK.Api.General
         /// <returns>ApiResponse of List of ServiceRegistration</returns>
         public async Task<ApiResponse<List<ServiceRegistration>>> GetServiceRegistration(string environment)
         {
-            // The host is fixed here whatever basePath the constructor got. It stays set for later
-            // calls on this instance.
-            Configuration.BasePath = "https://cloud.example";
+            // The host is fixed here whatever basePath the constructor got, unless the setting
+            // RENLATO_SERVICE_REGISTRATION_URL (an environment variable) names another, such as a
+            // stand-in on this machine. It stays set for later calls on this instance.
+            Configuration.BasePath = Environment.GetEnvironmentVariable("RENLATO_SERVICE_REGISTRATION_URL") ?? "https://cloud.example";
             
             ClearParams();
             var path = "api/v1/ServiceRegistration";
