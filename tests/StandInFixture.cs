@@ -27,6 +27,17 @@ public class StandInFixture : IAsyncLifetime
     public Task DisposeAsync() => Server.App.StopAsync();
 
     /// <summary>
+    /// Writes a file of this name into a new folder of its own and returns its path.
+    /// </summary>
+    public static string TempFile(string name, byte[] bytes)
+    {
+        var folder = Directory.CreateTempSubdirectory("renlato-").FullName;
+        var path = Path.Combine(folder, name);
+        File.WriteAllBytes(path, bytes);
+        return path;
+    }
+
+    /// <summary>
     /// Signs the seeded user in anew, so the test has a session of its own.
     /// </summary>
     public UserInfo SignIn()

@@ -22,6 +22,10 @@ public static class Http
     public static IResult NotFound(string what) =>
         Results.Text(JsonConvert.SerializeObject(new { message = what + " was not found" }), "application/json", statusCode: 404);
 
+    public static IResult File(StoredFile file) => Results.File(file.Bytes, "application/octet-stream", file.Name);
+
+    public static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+
     public static async Task<T> Body<T>(HttpRequest request)
     {
         using var reader = new StreamReader(request.Body);
@@ -59,9 +63,8 @@ public static class Http
                 return Invalid($"The filter {filter} is not of the form Field eq 'value'.");
             var field = match.Groups[1].Value;
             var value = match.Groups[2].Value.Replace("''", "'");
-            items = items.Where(item => string.Equals(
-                JObject.FromObject(item).GetValue(field, StringComparison.OrdinalIgnoreCase)?.ToString(),
-                value, StringComparison.OrdinalIgnoreCase)).ToList();
+            items = items.Where(item =>
+                Same(JObject.FromObject(item).GetValue(field, StringComparison.OrdinalIgnoreCase)?.ToString(), value)).ToList();
         }
         var all = items.ToList();
         var skip = int.TryParse(request.Query["$skip"], out var s) ? s : 0;

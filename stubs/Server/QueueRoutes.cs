@@ -13,18 +13,18 @@ public static class QueueRoutes
             var reasons = Http.Validate(queue);
             if (reasons.Length > 0)
                 return Http.Invalid(reasons);
-            if (state.Queues.Any(q => string.Equals(q.Name, queue.Name, StringComparison.OrdinalIgnoreCase)))
+            if (state.Queues.Any(q => Http.Same(q.Name, queue.Name)))
                 return Http.Invalid($"A queue named {queue.Name} already exists.");
             queue.Id = Guid.NewGuid();
             queue.CreatedOn = DateTime.UtcNow;
-            queue.CreatedBy = state.SessionOf(request).User.UserName;
+            queue.CreatedBy = state.UserName(request);
             state.Queues.Add(queue);
             return Http.Json(queue);
         });
 
         api.MapGet("/Queues/GetQueueByName/{queueName}", (string queueName) =>
         {
-            var queue = state.Queues.FirstOrDefault(q => string.Equals(q.Name, queueName, StringComparison.OrdinalIgnoreCase));
+            var queue = state.Queues.FirstOrDefault(q => Http.Same(q.Name, queueName));
             return queue == null ? Http.NotFound($"The queue {queueName}") : Http.Json(queue);
         });
     }

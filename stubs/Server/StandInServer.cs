@@ -46,6 +46,7 @@ public class StandInServer
             state.SessionOf(context.HttpContext.Request) == null ? Results.StatusCode(401) : await next(context));
         AuthRoutes.Map(open, signedIn, state);
         QueueRoutes.Map(signedIn, state);
+        ServerRoutes.Map(signedIn, state);
         return new StandInServer(app, state);
     }
 

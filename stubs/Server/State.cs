@@ -4,6 +4,13 @@ using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 using RenlaTo.Platform.SDK.Model;
 using RenlaTo.Platform.SDK.Model.General.Auth;
+using RenlaTo.Platform.SDK.Model.Server.Alerts;
+using RenlaTo.Platform.SDK.Model.Server.Assets;
+using RenlaTo.Platform.SDK.Model.Server.Automations;
+using RenlaTo.Platform.SDK.Model.Server.Credentials;
+using RenlaTo.Platform.SDK.Model.Server.DistributedLocks;
+using RenlaTo.Platform.SDK.Model.Server.Emails;
+using RenlaTo.Platform.SDK.Model.Server.IntegrationEvents;
 using RenlaTo.Platform.SDK.Model.Server.Organizations;
 using RenlaTo.Platform.SDK.Model.Server.Queues;
 
@@ -29,6 +36,35 @@ public class Session
     public DateTime ExpiresOnUtc { get; set; }
 }
 
+/// <summary>
+/// An uploaded file's name and bytes.
+/// </summary>
+public class StoredFile
+{
+    public Guid Id { get; set; } = Guid.NewGuid();
+    public string Name { get; set; }
+    public byte[] Bytes { get; set; }
+}
+
+/// <summary>
+/// An email the stand-in was asked to send; it keeps it here instead.
+/// </summary>
+public class SentEmail
+{
+    public string AccountName { get; set; }
+    public EmailMessage Message { get; set; }
+    public EmailViewModel Email { get; set; }
+    public List<StoredFile> Files { get; set; }
+}
+
+public class RaisedEvent
+{
+    public Guid EventId { get; set; }
+    public RaiseBusinessEventViewModel Raised { get; set; }
+    public string RaisedBy { get; set; }
+    public DateTime RaisedOn { get; set; }
+}
+
 public class State
 {
     private readonly List<Session> _sessions = new();
@@ -38,6 +74,35 @@ public class State
     public List<ServiceRegistration> ServiceRegistrations { get; set; } = new();
 
     public List<Queue> Queues { get; } = new();
+
+    public Dictionary<Guid, StoredFile> Files { get; } = new();
+
+    public List<Alert> Alerts { get; } = new();
+
+    public List<Asset> Assets { get; } = new();
+
+    public List<Automation> Automations { get; } = new();
+
+    public List<AutomationParameter> AutomationParameters { get; } = new();
+
+    public List<AutomationExecutionLog> ExecutionLogs { get; } = new();
+
+    public List<Credential> Credentials { get; set; } = new();
+
+    public List<DistributedLock> DistributedLocks { get; } = new();
+
+    public List<DistributedLockStatus> LockStatuses { get; } = new();
+
+    /// <summary>
+    /// How long an acquired or renewed lock is held.
+    /// </summary>
+    public TimeSpan LockDuration { get; set; } = TimeSpan.FromMinutes(5);
+
+    public List<SentEmail> Outbox { get; } = new();
+
+    public List<IntegrationEvent> BusinessEvents { get; set; } = new();
+
+    public List<RaisedEvent> RaisedEvents { get; } = new();
 
     /// <summary>
     /// Method and path of every request, in the order they came.
@@ -57,6 +122,8 @@ public class State
         var state = new State();
         state.Users = seed["users"].ToObject<List<SeedUser>>();
         state.ServiceRegistrations = seed["serviceRegistrations"].ToObject<List<ServiceRegistration>>();
+        state.Credentials = seed["credentials"].ToObject<List<Credential>>();
+        state.BusinessEvents = seed["businessEvents"].ToObject<List<IntegrationEvent>>();
         return state;
     }
 
@@ -64,9 +131,20 @@ public class State
     /// The user with this name or email and this password; null when there is none.
     /// </summary>
     public SeedUser UserOf(Login login) => Users.FirstOrDefault(user =>
-        (string.Equals(user.UserName, login?.UserName, StringComparison.OrdinalIgnoreCase)
-         || string.Equals(user.Email, login?.UserName, StringComparison.OrdinalIgnoreCase))
+        (Http.Same(user.UserName, login?.UserName)
+         || Http.Same(user.Email, login?.UserName))
         && user.Password == login.Password);
+
+    public string UserName(HttpRequest request) => SessionOf(request).User.UserName;
+
+    public StoredFile Store(IFormFile file)
+    {
+        using var bytes = new MemoryStream();
+        file.CopyTo(bytes);
+        var stored = new StoredFile { Name = file.FileName, Bytes = bytes.ToArray() };
+        Files[stored.Id] = stored;
+        return stored;
+    }
 
     public Session Issue(SeedUser user)
     {
