@@ -1,8 +1,12 @@
 // Part of the stand-in for the platform's services: reading requests and writing answers.
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.JsonPatch;
+using Microsoft.AspNetCore.JsonPatch.Exceptions;
+using Microsoft.AspNetCore.JsonPatch.Operations;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 using RenlaTo.Platform.SDK.Model.General.Entity;
 
 namespace RenlaTo.Platform.StandIn;
@@ -83,4 +87,23 @@ public static class Http
     /// </summary>
     public static IResult One<T>(T item, string what) =>
         item == null ? NotFound(what) : Json(new PaginatedList<T> { PageNumber = 0, PageSize = 1, TotalCount = 1, Items = new List<T> { item } });
+
+    /// <summary>
+    /// Applies the body's JSON Patch operations to the record; the answer has no body.
+    /// </summary>
+    public static async Task<IResult> Patch(object record, HttpRequest request, string what)
+    {
+        if (record == null)
+            return NotFound(what);
+        var operations = await Body<List<Operation>>(request) ?? new List<Operation>();
+        try
+        {
+            new JsonPatchDocument(operations, new DefaultContractResolver()).ApplyTo(record);
+        }
+        catch (JsonPatchException e)
+        {
+            return Invalid(e.Message);
+        }
+        return Results.Ok();
+    }
 }

@@ -47,6 +47,7 @@ public class StandInServer
         AuthRoutes.Map(open, signedIn, state);
         QueueRoutes.Map(signedIn, state);
         ServerRoutes.Map(signedIn, state);
+        WorkRoutes.Map(signedIn, state);
         return new StandInServer(app, state);
     }
 

@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 using RenlaTo.Platform.SDK.Model;
 using RenlaTo.Platform.SDK.Model.General.Auth;
+using RenlaTo.Platform.SDK.Model.Server.Agents;
 using RenlaTo.Platform.SDK.Model.Server.Alerts;
 using RenlaTo.Platform.SDK.Model.Server.Assets;
 using RenlaTo.Platform.SDK.Model.Server.Automations;
@@ -11,8 +12,11 @@ using RenlaTo.Platform.SDK.Model.Server.Credentials;
 using RenlaTo.Platform.SDK.Model.Server.DistributedLocks;
 using RenlaTo.Platform.SDK.Model.Server.Emails;
 using RenlaTo.Platform.SDK.Model.Server.IntegrationEvents;
+using RenlaTo.Platform.SDK.Model.Server.Jobs;
 using RenlaTo.Platform.SDK.Model.Server.Organizations;
 using RenlaTo.Platform.SDK.Model.Server.Queues;
+using RenlaTo.Platform.SDK.Model.Server.Schedules;
+using RenlaTo.Platform.SDK.Model.Server.Storage;
 
 namespace RenlaTo.Platform.StandIn;
 
@@ -57,6 +61,14 @@ public class SentEmail
     public List<StoredFile> Files { get; set; }
 }
 
+/// <summary>
+/// An agent with the settings it is handed when it connects.
+/// </summary>
+public class AgentRecord : AgentViewModel
+{
+    public AgentSettingViewModel AgentSetting { get; set; }
+}
+
 public class RaisedEvent
 {
     public Guid EventId { get; set; }
@@ -74,6 +86,27 @@ public class State
     public List<ServiceRegistration> ServiceRegistrations { get; set; } = new();
 
     public List<Queue> Queues { get; } = new();
+
+    public List<QueueItem> QueueItems { get; } = new();
+
+    public List<QueueItemAttachment> QueueItemAttachments { get; } = new();
+
+    public List<AgentRecord> Agents { get; set; } = new();
+
+    public List<Job> Jobs { get; } = new();
+
+    public List<JobParameter> JobParameters { get; } = new();
+
+    public List<JobCheckpoint> JobCheckpoints { get; } = new();
+
+    public List<ScheduleViewModel> Schedules { get; set; } = new();
+
+    public List<StorageDrive> Drives { get; set; } = new();
+
+    /// <summary>
+    /// The files and folders of every drive; a file's bytes are in Files under the same id.
+    /// </summary>
+    public List<FileFolderViewModel> StorageItems { get; } = new();
 
     public Dictionary<Guid, StoredFile> Files { get; } = new();
 
@@ -94,7 +127,7 @@ public class State
     public List<DistributedLockStatus> LockStatuses { get; } = new();
 
     /// <summary>
-    /// How long an acquired or renewed lock is held.
+    /// How long an acquired or renewed lock, or a dequeued queue item, is held.
     /// </summary>
     public TimeSpan LockDuration { get; set; } = TimeSpan.FromMinutes(5);
 
@@ -124,6 +157,9 @@ public class State
         state.ServiceRegistrations = seed["serviceRegistrations"].ToObject<List<ServiceRegistration>>();
         state.Credentials = seed["credentials"].ToObject<List<Credential>>();
         state.BusinessEvents = seed["businessEvents"].ToObject<List<IntegrationEvent>>();
+        state.Agents = seed["agents"].ToObject<List<AgentRecord>>();
+        state.Schedules = seed["schedules"].ToObject<List<ScheduleViewModel>>();
+        state.Drives = seed["drives"].ToObject<List<StorageDrive>>();
         return state;
     }
 
