@@ -48,6 +48,7 @@ public class StandInServer
         QueueRoutes.Map(signedIn, state);
         ServerRoutes.Map(signedIn, state);
         WorkRoutes.Map(signedIn, state);
+        BusinessCenterRoutes.Map(signedIn, state);
         return new StandInServer(app, state);
     }
 

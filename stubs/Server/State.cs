@@ -3,6 +3,9 @@
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 using RenlaTo.Platform.SDK.Model;
+using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkGoal;
+using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkItem;
+using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkQueue;
 using RenlaTo.Platform.SDK.Model.General.Auth;
 using RenlaTo.Platform.SDK.Model.Server.Agents;
 using RenlaTo.Platform.SDK.Model.Server.Alerts;
@@ -133,6 +136,25 @@ public class State
 
     public List<SentEmail> Outbox { get; } = new();
 
+    public List<WorkQueue> WorkQueues { get; set; } = new();
+
+    public List<WorkGoal> WorkGoals { get; set; } = new();
+
+    public List<WorkItemType> WorkItemTypes { get; set; } = new();
+
+    public List<WorkItem> WorkItems { get; } = new();
+
+    /// <summary>
+    /// The key the next work item gets; keys are never given twice.
+    /// </summary>
+    public int NextWorkItemKey { get; set; } = 1;
+
+    public List<WorkItemStatus> WorkItemStatuses { get; } = new();
+
+    public List<WorkItemAction> WorkItemActions { get; } = new();
+
+    public List<WorkItemAttachment> WorkItemAttachments { get; } = new();
+
     public List<IntegrationEvent> BusinessEvents { get; set; } = new();
 
     public List<RaisedEvent> RaisedEvents { get; } = new();
@@ -160,6 +182,9 @@ public class State
         state.Agents = seed["agents"].ToObject<List<AgentRecord>>();
         state.Schedules = seed["schedules"].ToObject<List<ScheduleViewModel>>();
         state.Drives = seed["drives"].ToObject<List<StorageDrive>>();
+        state.WorkQueues = seed["workQueues"].ToObject<List<WorkQueue>>();
+        state.WorkGoals = seed["workGoals"].ToObject<List<WorkGoal>>();
+        state.WorkItemTypes = seed["workItemTypes"].ToObject<List<WorkItemType>>();
         return state;
     }
 
