@@ -49,6 +49,7 @@ public class StandInServer
         ServerRoutes.Map(signedIn, state);
         WorkRoutes.Map(signedIn, state);
         BusinessCenterRoutes.Map(signedIn, state);
+        LighthouseRoutes.Map(signedIn, state);
         return new StandInServer(app, state);
     }
 

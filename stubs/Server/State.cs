@@ -80,6 +80,16 @@ public class RaisedEvent
     public DateTime RaisedOn { get; set; }
 }
 
+/// <summary>
+/// An address and its point, for the Lighthouse geocoding functions.
+/// </summary>
+public class GeocodingPair
+{
+    public string Address { get; set; }
+    public string Lat { get; set; }
+    public string Lng { get; set; }
+}
+
 public class State
 {
     private readonly List<Session> _sessions = new();
@@ -155,6 +165,8 @@ public class State
 
     public List<WorkItemAttachment> WorkItemAttachments { get; } = new();
 
+    public List<GeocodingPair> Geocoding { get; set; } = new();
+
     public List<IntegrationEvent> BusinessEvents { get; set; } = new();
 
     public List<RaisedEvent> RaisedEvents { get; } = new();
@@ -185,6 +197,7 @@ public class State
         state.WorkQueues = seed["workQueues"].ToObject<List<WorkQueue>>();
         state.WorkGoals = seed["workGoals"].ToObject<List<WorkGoal>>();
         state.WorkItemTypes = seed["workItemTypes"].ToObject<List<WorkItemType>>();
+        state.Geocoding = seed["geocoding"].ToObject<List<GeocodingPair>>();
         return state;
     }
 
