@@ -4,6 +4,7 @@ using System.IO.Compression;
 using System.Text;
 using Newtonsoft.Json;
 using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkItem;
+using RenlaTo.Platform.SDK.Model.General.Entity;
 
 namespace RenlaTo.Platform.StandIn;
 
@@ -14,22 +15,13 @@ public static class BusinessCenterRoutes
         var center = api.MapGroup("/BusinessCenter");
 
         center.MapGet("/WorkQueues/GetWorkQueueByName/{name}", (string name) =>
-        {
-            var workQueue = state.WorkQueues.FirstOrDefault(q => Http.Same(q.Name, name));
-            return workQueue == null ? Http.NotFound($"The work queue {name}") : Http.Json(workQueue);
-        });
+            Http.Found(state.WorkQueues.FirstOrDefault(q => Http.Same(q.Name, name)), $"The work queue {name}"));
 
         center.MapGet("/WorkGoals/GetWorkGoalByName/{name}", (string name) =>
-        {
-            var workGoal = state.WorkGoals.FirstOrDefault(g => Http.Same(g.Name, name));
-            return workGoal == null ? Http.NotFound($"The work goal {name}") : Http.Json(workGoal);
-        });
+            Http.Found(state.WorkGoals.FirstOrDefault(g => Http.Same(g.Name, name)), $"The work goal {name}"));
 
         center.MapGet("/WorkItemTypes/{id:guid}", (Guid id) =>
-        {
-            var type = state.WorkItemTypes.FirstOrDefault(t => t.Id == id);
-            return type == null ? Http.NotFound($"The work item type {id}") : Http.Json(type);
-        });
+            Http.Found(state.WorkItemTypes.FirstOrDefault(t => t.Id == id), $"The work item type {id}"));
 
         center.MapPost("/WorkItems", async (HttpRequest request) =>
         {
@@ -51,10 +43,7 @@ public static class BusinessCenterRoutes
         });
 
         center.MapGet("/WorkItems/GetWorkItemByKey/{workItemKey}", (string workItemKey) =>
-        {
-            var workItem = state.WorkItems.FirstOrDefault(w => w.Key?.ToString() == workItemKey);
-            return workItem == null ? Http.NotFound($"The work item of key {workItemKey}") : Http.Json(workItem);
-        });
+            Http.Found(state.WorkItems.FirstOrDefault(w => w.Key?.ToString() == workItemKey), $"The work item of key {workItemKey}"));
 
         center.MapPut("/WorkItems/{id:guid}", async (Guid id, HttpRequest request) => await WithWorkItem(state, id, async stored =>
         {
@@ -91,70 +80,38 @@ public static class BusinessCenterRoutes
         center.MapGet("/WorkItems/{id:guid}/Export", async (Guid id) => await WithWorkItem(state, id, stored =>
             Task.FromResult(Export(state, stored))));
 
-        center.MapPost("/WorkItems/{workItemId:guid}/WorkItemStatuses", async (Guid workItemId, HttpRequest request) =>
+        MapHistory(center, state, "WorkItemStatuses", "LatestStatus", state.WorkItemStatuses,
+            s => s.Status, s => s.WorkItemId, (s, id) => s.WorkItemId = id);
+        MapHistory(center, state, "WorkItemActions", "LatestAction", state.WorkItemActions,
+            a => a.Decision, a => a.WorkItemId, (a, id) => a.WorkItemId = id);
+
+        AttachmentRoutes.Map(center, state, "/WorkItems/{parentId:guid}/WorkItemAttachments", id => state.WorkItems.Any(w => w.Id == id),
+            state.WorkItemAttachments, (id, file) => new WorkItemAttachment { WorkItemId = id, FileId = file.Id, SizeInBytes = file.Bytes.Length },
+            a => a.WorkItemId, a => a.FileId);
+    }
+
+    /// <summary>
+    /// Adding a status or an action to a work item, and reading the one added last.
+    /// </summary>
+    private static void MapHistory<T>(RouteGroupBuilder center, State state, string route, string latest, List<T> records,
+        Func<T, string> value, Func<T, Guid?> workItemOf, Action<T, Guid> attach) where T : Entity
+    {
+        center.MapPost($"/WorkItems/{{workItemId:guid}}/{route}", async (Guid workItemId, HttpRequest request) =>
             await WithWorkItem(state, workItemId, async stored =>
             {
-                var status = await Http.Body<WorkItemStatus>(request);
-                if (string.IsNullOrEmpty(status?.Status))
-                    return Http.Invalid("A status is required.");
-                status.Id = Guid.NewGuid();
-                status.WorkItemId = workItemId;
-                status.CreatedOn = DateTime.UtcNow;
-                status.CreatedBy = state.UserName(request);
-                state.WorkItemStatuses.Add(status);
-                return Http.Json(status);
+                var record = await Http.Body<T>(request);
+                if (record == null || string.IsNullOrEmpty(value(record)))
+                    return Http.Invalid($"{route} need a value.");
+                record.Id = Guid.NewGuid();
+                attach(record, workItemId);
+                record.CreatedOn = DateTime.UtcNow;
+                record.CreatedBy = state.UserName(request);
+                records.Add(record);
+                return Http.Json(record);
             }));
 
-        center.MapGet("/WorkItems/{workItemId:guid}/WorkItemStatuses/LatestStatus", (Guid workItemId) =>
-        {
-            var status = state.WorkItemStatuses.LastOrDefault(s => s.WorkItemId == workItemId);
-            return status == null ? Http.NotFound($"A status of the work item {workItemId}") : Http.Json(status);
-        });
-
-        center.MapPost("/WorkItems/{workItemId:guid}/WorkItemActions", async (Guid workItemId, HttpRequest request) =>
-            await WithWorkItem(state, workItemId, async stored =>
-            {
-                var action = await Http.Body<WorkItemAction>(request);
-                if (string.IsNullOrEmpty(action?.Decision))
-                    return Http.Invalid("A decision is required.");
-                action.Id = Guid.NewGuid();
-                action.WorkItemId = workItemId;
-                action.CreatedOn = DateTime.UtcNow;
-                action.CreatedBy = state.UserName(request);
-                state.WorkItemActions.Add(action);
-                return Http.Json(action);
-            }));
-
-        center.MapGet("/WorkItems/{workItemId:guid}/WorkItemActions/LatestAction", (Guid workItemId) =>
-        {
-            var action = state.WorkItemActions.LastOrDefault(a => a.WorkItemId == workItemId);
-            return action == null ? Http.NotFound($"An action of the work item {workItemId}") : Http.Json(action);
-        });
-
-        center.MapPost("/WorkItems/{workItemId:guid}/WorkItemAttachments", async (Guid workItemId, HttpRequest request) =>
-            await WithWorkItem(state, workItemId, async stored =>
-            {
-                var form = await request.ReadFormAsync();
-                var attachments = form.Files.Select(state.Store).Select(file => new WorkItemAttachment
-                {
-                    WorkItemId = workItemId,
-                    FileId = file.Id,
-                    SizeInBytes = file.Bytes.Length,
-                    CreatedOn = DateTime.UtcNow,
-                    CreatedBy = state.UserName(request)
-                }).ToList();
-                state.WorkItemAttachments.AddRange(attachments);
-                return Http.Json(attachments);
-            }));
-
-        center.MapGet("/WorkItems/{workItemId:guid}/WorkItemAttachments", (Guid workItemId, HttpRequest request) =>
-            Http.Page(state.WorkItemAttachments.Where(a => a.WorkItemId == workItemId), request));
-
-        center.MapGet("/WorkItems/{workItemId:guid}/WorkItemAttachments/{id:guid}/Export", (Guid workItemId, Guid id) =>
-        {
-            var attachment = state.WorkItemAttachments.FirstOrDefault(a => a.Id == id && a.WorkItemId == workItemId);
-            return attachment == null ? Http.NotFound($"The attachment {id}") : Http.File(state.Files[attachment.FileId.Value]);
-        });
+        center.MapGet($"/WorkItems/{{workItemId:guid}}/{route}/{latest}", (Guid workItemId) =>
+            Http.Found(records.LastOrDefault(r => workItemOf(r) == workItemId), $"The latest of the {route} of the work item {workItemId}"));
     }
 
     private static async Task<IResult> WithWorkItem(State state, Guid id, Func<WorkItem, Task<IResult>> use)

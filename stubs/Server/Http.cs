@@ -26,6 +26,11 @@ public static class Http
     public static IResult NotFound(string what) =>
         Results.Text(JsonConvert.SerializeObject(new { message = what + " was not found" }), "application/json", statusCode: 404);
 
+    /// <summary>
+    /// The record as JSON, or 404 when there is none.
+    /// </summary>
+    public static IResult Found(object value, string what) => value == null ? NotFound(what) : Json(value);
+
     public static IResult File(StoredFile file) => Results.File(file.Bytes, "application/octet-stream", file.Name);
 
     public static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);

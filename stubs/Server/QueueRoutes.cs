@@ -24,10 +24,7 @@ public static class QueueRoutes
         });
 
         api.MapGet("/Queues/GetQueueByName/{queueName}", (string queueName) =>
-        {
-            var queue = state.Queues.FirstOrDefault(q => Http.Same(q.Name, queueName));
-            return queue == null ? Http.NotFound($"The queue {queueName}") : Http.Json(queue);
-        });
+            Http.Found(state.Queues.FirstOrDefault(q => Http.Same(q.Name, queueName)), $"The queue {queueName}"));
 
         api.MapPost("/QueueItems/Enqueue", async (HttpRequest request) =>
         {
@@ -110,10 +107,7 @@ public static class QueueRoutes
         api.MapGet("/QueueItems/{id:guid}", (Guid id) => Http.One(state.QueueItems.FirstOrDefault(i => i.Id == id), $"The queue item {id}"));
 
         api.MapGet("/QueueItems/GetQueueItemByKey/{queueItemKey}", (string queueItemKey) =>
-        {
-            var item = state.QueueItems.FirstOrDefault(i => i.LockTransactionKey?.ToString() == queueItemKey);
-            return item == null ? Http.NotFound($"The queue item of key {queueItemKey}") : Http.Json(item);
-        });
+            Http.Found(state.QueueItems.FirstOrDefault(i => i.LockTransactionKey?.ToString() == queueItemKey), $"The queue item of key {queueItemKey}"));
 
         api.MapPatch("/QueueItems/{id:guid}", async (Guid id, HttpRequest request) =>
             await Http.Patch(state.QueueItems.FirstOrDefault(i => i.Id == id), request, $"The queue item {id}"));
@@ -127,31 +121,9 @@ public static class QueueRoutes
             return Http.Json(item);
         });
 
-        api.MapPost("/QueueItems/{queueItemId:guid}/QueueItemAttachments", async (Guid queueItemId, HttpRequest request) =>
-        {
-            if (state.QueueItems.All(i => i.Id != queueItemId))
-                return Http.NotFound($"The queue item {queueItemId}");
-            var form = await request.ReadFormAsync();
-            var attachments = form.Files.Select(state.Store).Select(file => new QueueItemAttachment
-            {
-                QueueItemId = queueItemId,
-                FileId = file.Id,
-                SizeInBytes = file.Bytes.Length,
-                CreatedOn = DateTime.UtcNow,
-                CreatedBy = state.UserName(request)
-            }).ToList();
-            state.QueueItemAttachments.AddRange(attachments);
-            return Http.Json(attachments);
-        });
-
-        api.MapGet("/QueueItems/{queueItemId:guid}/QueueItemAttachments", (Guid queueItemId, HttpRequest request) =>
-            Http.Page(state.QueueItemAttachments.Where(a => a.QueueItemId == queueItemId), request));
-
-        api.MapGet("/QueueItems/{queueItemId:guid}/QueueItemAttachments/{id:guid}/Export", (Guid queueItemId, Guid id) =>
-        {
-            var attachment = state.QueueItemAttachments.FirstOrDefault(a => a.Id == id && a.QueueItemId == queueItemId);
-            return attachment == null ? Http.NotFound($"The attachment {id}") : Http.File(state.Files[attachment.FileId.Value]);
-        });
+        AttachmentRoutes.Map(api, state, "/QueueItems/{parentId:guid}/QueueItemAttachments", id => state.QueueItems.Any(i => i.Id == id),
+            state.QueueItemAttachments, (id, file) => new QueueItemAttachment { QueueItemId = id, FileId = file.Id, SizeInBytes = file.Bytes.Length },
+            a => a.QueueItemId, a => a.FileId);
     }
 
     private static string[] EnqueueReasons(State state, QueueItem item)

@@ -72,10 +72,7 @@ public static class ServerRoutes
         });
 
         api.MapGet("/IntegrationEvents/GetBusinessEventByName/{businessEventName}", (string businessEventName) =>
-        {
-            var businessEvent = state.BusinessEvents.FirstOrDefault(e => Http.Same(e.Name, businessEventName));
-            return businessEvent == null ? Http.NotFound($"The business event {businessEventName}") : Http.Json(businessEvent);
-        });
+            Http.Found(state.BusinessEvents.FirstOrDefault(e => Http.Same(e.Name, businessEventName)), $"The business event {businessEventName}"));
 
         api.MapPost("/IntegrationEvents/BusinessEvents/RaiseEvent/{id:guid}", async (Guid id, HttpRequest request) =>
         {
@@ -247,7 +244,7 @@ public static class ServerRoutes
             return Http.Json(automation);
         });
 
-        api.MapGet("/Automations/{id:guid}", (Guid id) => Found(state.Automations.FirstOrDefault(a => a.Id == id), $"The automation {id}"));
+        api.MapGet("/Automations/{id:guid}", (Guid id) => Http.Found(state.Automations.FirstOrDefault(a => a.Id == id), $"The automation {id}"));
 
         api.MapGet("/Automations/view", (HttpRequest request) =>
             Http.Page(state.Automations.Select(Http.Convert<AllAutomationsViewModel>), request));
@@ -425,6 +422,4 @@ public static class ServerRoutes
         copy.LockTransactionKey = null;
         return copy;
     }
-
-    private static IResult Found(object value, string what) => value == null ? Http.NotFound(what) : Http.Json(value);
 }

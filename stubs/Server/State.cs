@@ -1,7 +1,7 @@
 // Part of the stand-in for the platform's services: its state, in memory and seeded from
 // seed.json. Tests may read it and add to it.
 using System.Security.Cryptography;
-using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
 using RenlaTo.Platform.SDK.Model;
 using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkGoal;
 using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkItem;
@@ -90,13 +90,16 @@ public class GeocodingPair
     public string Lng { get; set; }
 }
 
+/// <summary>
+/// Each list of seed.json fills the property of the same name.
+/// </summary>
 public class State
 {
     private readonly List<Session> _sessions = new();
 
-    public List<SeedUser> Users { get; set; } = new();
+    public List<SeedUser> Users { get; } = new();
 
-    public List<ServiceRegistration> ServiceRegistrations { get; set; } = new();
+    public List<ServiceRegistration> ServiceRegistrations { get; } = new();
 
     public List<Queue> Queues { get; } = new();
 
@@ -104,7 +107,7 @@ public class State
 
     public List<QueueItemAttachment> QueueItemAttachments { get; } = new();
 
-    public List<AgentRecord> Agents { get; set; } = new();
+    public List<AgentRecord> Agents { get; } = new();
 
     public List<Job> Jobs { get; } = new();
 
@@ -112,9 +115,9 @@ public class State
 
     public List<JobCheckpoint> JobCheckpoints { get; } = new();
 
-    public List<ScheduleViewModel> Schedules { get; set; } = new();
+    public List<ScheduleViewModel> Schedules { get; } = new();
 
-    public List<StorageDrive> Drives { get; set; } = new();
+    public List<StorageDrive> Drives { get; } = new();
 
     /// <summary>
     /// The files and folders of every drive; a file's bytes are in Files under the same id.
@@ -133,7 +136,7 @@ public class State
 
     public List<AutomationExecutionLog> ExecutionLogs { get; } = new();
 
-    public List<Credential> Credentials { get; set; } = new();
+    public List<Credential> Credentials { get; } = new();
 
     public List<DistributedLock> DistributedLocks { get; } = new();
 
@@ -146,11 +149,11 @@ public class State
 
     public List<SentEmail> Outbox { get; } = new();
 
-    public List<WorkQueue> WorkQueues { get; set; } = new();
+    public List<WorkQueue> WorkQueues { get; } = new();
 
-    public List<WorkGoal> WorkGoals { get; set; } = new();
+    public List<WorkGoal> WorkGoals { get; } = new();
 
-    public List<WorkItemType> WorkItemTypes { get; set; } = new();
+    public List<WorkItemType> WorkItemTypes { get; } = new();
 
     public List<WorkItem> WorkItems { get; } = new();
 
@@ -165,9 +168,9 @@ public class State
 
     public List<WorkItemAttachment> WorkItemAttachments { get; } = new();
 
-    public List<GeocodingPair> Geocoding { get; set; } = new();
+    public List<GeocodingPair> Geocoding { get; } = new();
 
-    public List<IntegrationEvent> BusinessEvents { get; set; } = new();
+    public List<IntegrationEvent> BusinessEvents { get; } = new();
 
     public List<RaisedEvent> RaisedEvents { get; } = new();
 
@@ -185,19 +188,8 @@ public class State
     {
         using var stream = typeof(State).Assembly.GetManifestResourceStream("seed.json");
         using var reader = new StreamReader(stream);
-        var seed = JObject.Parse(reader.ReadToEnd());
         var state = new State();
-        state.Users = seed["users"].ToObject<List<SeedUser>>();
-        state.ServiceRegistrations = seed["serviceRegistrations"].ToObject<List<ServiceRegistration>>();
-        state.Credentials = seed["credentials"].ToObject<List<Credential>>();
-        state.BusinessEvents = seed["businessEvents"].ToObject<List<IntegrationEvent>>();
-        state.Agents = seed["agents"].ToObject<List<AgentRecord>>();
-        state.Schedules = seed["schedules"].ToObject<List<ScheduleViewModel>>();
-        state.Drives = seed["drives"].ToObject<List<StorageDrive>>();
-        state.WorkQueues = seed["workQueues"].ToObject<List<WorkQueue>>();
-        state.WorkGoals = seed["workGoals"].ToObject<List<WorkGoal>>();
-        state.WorkItemTypes = seed["workItemTypes"].ToObject<List<WorkItemType>>();
-        state.Geocoding = seed["geocoding"].ToObject<List<GeocodingPair>>();
+        JsonConvert.PopulateObject(reader.ReadToEnd(), state);
         return state;
     }
 

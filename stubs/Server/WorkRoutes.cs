@@ -105,10 +105,7 @@ public static class WorkRoutes
         });
 
         api.MapGet("/Jobs/{id:guid}", (Guid id) =>
-        {
-            var job = state.Jobs.FirstOrDefault(j => j.Id == id);
-            return job == null ? Http.NotFound($"The job {id}") : Http.Json(job);
-        });
+            Http.Found(state.Jobs.FirstOrDefault(j => j.Id == id), $"The job {id}"));
 
         api.MapGet("/Jobs/view/{id:guid}", (Guid id) =>
         {
@@ -202,10 +199,7 @@ public static class WorkRoutes
             Http.Page(state.JobCheckpoints.Where(c => c.JobId == jobId), request));
 
         api.MapGet("/Jobs/JobCheckpointLogs/{id:guid}", (Guid id) =>
-        {
-            var checkpoint = state.JobCheckpoints.FirstOrDefault(c => c.Id == id);
-            return checkpoint == null ? Http.NotFound($"The checkpoint {id}") : Http.Json(checkpoint);
-        });
+            Http.Found(state.JobCheckpoints.FirstOrDefault(c => c.Id == id), $"The checkpoint {id}"));
     }
 
     private static string[] JobReasons(State state, CreateJobViewModel job)
@@ -239,10 +233,7 @@ public static class WorkRoutes
         api.MapGet("/Schedules", (HttpRequest request) => Http.Page(state.Schedules.Select(Http.Convert<AllSchedulesViewModel>), request));
 
         api.MapGet("/Schedules/GetScheduleViewByName/{scheduleName}", (string scheduleName) =>
-        {
-            var schedule = state.Schedules.FirstOrDefault(s => Http.Same(s.Name, scheduleName));
-            return schedule == null ? Http.NotFound($"The schedule {scheduleName}") : Http.Json(schedule);
-        });
+            Http.Found(state.Schedules.FirstOrDefault(s => Http.Same(s.Name, scheduleName)), $"The schedule {scheduleName}"));
 
         api.MapPost("/Schedules/{id:guid}/RunNow", async (Guid id, HttpRequest request) =>
         {
@@ -267,10 +258,7 @@ public static class WorkRoutes
         api.MapGet("/Storage/Drives/GetDefaultDrive", () => Http.Json(state.Drives.First(d => d.IsDefault == true)));
 
         api.MapGet("/Storage/Drives/DriveDetailsByName/{driveName}", (string driveName) =>
-        {
-            var drive = state.Drives.FirstOrDefault(d => Http.Same(d.Name, driveName));
-            return drive == null ? Http.NotFound($"The drive {driveName}") : Http.Json(drive);
-        });
+            Http.Found(state.Drives.FirstOrDefault(d => Http.Same(d.Name, driveName)), $"The drive {driveName}"));
 
         api.MapPost("/Storage/Drives/{driveId:guid}/Files", async (Guid driveId, HttpRequest request) =>
         {
