@@ -11,10 +11,6 @@ namespace RenlaTo.Platform.SDK.Model.Server.Queues
     {
         public Guid? QueueId { get; set; }
         public string State { get; set; }
-        public string Source { get; set; }
-        public string Event { get; set; }
-        public string Type { get; set; }
-        public string JsonType { get; set; }
         public string DataJson { get; set; }
         public int? Priority { get; set; }
         public bool? IsLocked { get; set; }
