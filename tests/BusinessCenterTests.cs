@@ -33,8 +33,6 @@ public class BusinessCenterTests
         });
     }
 
-    private static string NewFolder() => Directory.CreateTempSubdirectory("renlato-").FullName;
-
     [Fact]
     public void WorkQueueAndWorkGoalByName()
     {
@@ -55,7 +53,7 @@ public class BusinessCenterTests
         await BusinessCenterMethods.AssignWorkItem(_userInfo, found.Id.ToString(), "clerk");
         Assert.Equal("clerk", BusinessCenterMethods.GetWorkItemByKey(_userInfo, added.Key.ToString()).AssignedTo);
 
-        var folder = NewFolder();
+        var folder = StandInFixture.NewFolder();
         BusinessCenterMethods.ExportWorkItem(_userInfo, found.Id.ToString(), found.Name, found.WorkQueueId.ToString(), folder);
         Assert.Contains("\"Description\": \"Checked\"", File.ReadAllText(Path.Combine(folder, $"WorkItem-{added.Key}.json")));
 
@@ -87,7 +85,7 @@ public class BusinessCenterTests
 
         await BusinessCenterMethods.AttachFiles(_userInfo, workItem.Id, new List<string> { scan, note });
         var attachments = BusinessCenterMethods.GetAttachments(_userInfo, workItem.Id.ToString());
-        var folder = NewFolder();
+        var folder = StandInFixture.NewFolder();
         BusinessCenterMethods.DownloadFile(_userInfo, attachments[0], folder);
         BusinessCenterMethods.ExportWorkItem(_userInfo, workItem.Id.ToString(), workItem.Name, workItem.WorkQueueId.ToString(), folder);
 

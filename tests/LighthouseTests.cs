@@ -26,12 +26,10 @@ public class LighthouseTests
         _userInfo = fixture.SignIn();
     }
 
-    private static string NewFolder() => Directory.CreateTempSubdirectory("renlato-").FullName;
-
     [Fact]
     public void QRCodeReadsBackAndMICRIsRead()
     {
-        var folder = NewFolder();
+        var folder = StandInFixture.NewFolder();
 
         var png = CodesAndMarksMethods.CreateQRCode(_userInfo, "INV-1001 due 2026-12-31", folder);
         var saved = Assert.Single(Directory.GetFiles(folder, "QR Code *.png"));
@@ -48,7 +46,7 @@ public class LighthouseTests
     public void DetectionImageIsWrittenToAnExistingFolderAndSkippedForAMissingOne()
     {
         var image = StandInFixture.TempFile("scan.png", Image);
-        var folder = NewFolder();
+        var folder = StandInFixture.NewFolder();
 
         var shapes = DigitizationAndRecognitionMethods.DetectShapes(_userInfo, image, folder);
         var notSaved = DigitizationAndRecognitionMethods.DetectShapes(_userInfo, image, Path.Combine(folder, "missing"));
@@ -110,7 +108,7 @@ public class LighthouseTests
     public void MissingInputFileReachesTheCaller()
     {
         var failure = Assert.Throws<InvalidOperationException>(() =>
-            CodesAndMarksMethods.ReadBarcode(_userInfo, Path.Combine(NewFolder(), "absent.png")));
+            CodesAndMarksMethods.ReadBarcode(_userInfo, Path.Combine(StandInFixture.NewFolder(), "absent.png")));
 
         Assert.StartsWith("Exception when calling QRCodesAndBarcodesApi.ReadBarcode:", failure.Message);
     }

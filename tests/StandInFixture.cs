@@ -27,12 +27,16 @@ public class StandInFixture : IAsyncLifetime
     public Task DisposeAsync() => Server.App.StopAsync();
 
     /// <summary>
+    /// A new empty folder of the test's own.
+    /// </summary>
+    public static string NewFolder() => Directory.CreateTempSubdirectory("renlato-").FullName;
+
+    /// <summary>
     /// Writes a file of this name into a new folder of its own and returns its path.
     /// </summary>
     public static string TempFile(string name, byte[] bytes)
     {
-        var folder = Directory.CreateTempSubdirectory("renlato-").FullName;
-        var path = Path.Combine(folder, name);
+        var path = Path.Combine(NewFolder(), name);
         File.WriteAllBytes(path, bytes);
         return path;
     }
