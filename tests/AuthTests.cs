@@ -51,6 +51,6 @@ public class AuthTests
         var refused = await Assert.ThrowsAsync<ApiException>(() => new AuthApi(_fixture.Url, null, true, null).GetServerInfo(userInfo));
 
         Assert.Equal(401, refused.ErrorCode);
-        Assert.StartsWith("Error calling GetServerInfo", refused.Message);
+        Assert.Equal("Error calling GetServerInfo: 401 Unauthorized", refused.Message);
     }
 }

@@ -100,6 +100,6 @@ public class BusinessCenterTests
     {
         var failure = Assert.Throws<InvalidOperationException>(() => BusinessCenterMethods.GetWorkItemType(_userInfo, Guid.NewGuid()));
 
-        Assert.StartsWith("Exception when calling WorkItemsApi.GetWorkItemType:", failure.Message);
+        Assert.StartsWith("Error calling GetWorkItemType:", failure.Message);
     }
 }

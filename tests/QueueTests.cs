@@ -36,8 +36,8 @@ public class QueueTests
         var duplicate = Assert.Throws<InvalidOperationException>(() => QueueMethods.CreateQueue(userInfo, new Queue { Name = "Orders" }));
         var empty = Assert.Throws<InvalidOperationException>(() => QueueMethods.CreateQueue(userInfo, new Queue { Name = "" }));
 
-        Assert.Contains("Invalid arguments to the API", duplicate.Message);
-        Assert.Contains("already exists", duplicate.Message);
-        Assert.Contains("Invalid arguments to the API", empty.Message);
+        Assert.Equal("A queue named Orders already exists.", duplicate.Message);
+        Assert.Contains("Name", empty.Message);
+        Assert.DoesNotContain("{", empty.Message);
     }
 }

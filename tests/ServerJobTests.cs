@@ -149,7 +149,7 @@ public class ServerJobTests
     {
         var failure = Assert.Throws<InvalidOperationException>(() => CredentialMethods.GetCredentialByName(_userInfo, "No-Such-Credential"));
 
-        Assert.Contains("CredentialsApi.GetCredentialByName", failure.Message);
+        Assert.Contains("Error calling GetCredentialByName", failure.Message);
         Assert.Contains("No-Such-Credential was not found", failure.Message);
     }
 

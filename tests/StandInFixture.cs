@@ -53,7 +53,6 @@ public class StandInFixture : IAsyncLifetime
             ServerUrl = Url,
             LighthouseUrl = Url,
             HeartbeatUrl = Url,
-            LoginUrl = Url,
             ApiVersion = "1",
             Token = result.Token,
             RefreshToken = result.RefreshToken

@@ -1,6 +1,5 @@
 using RenlaTo.Platform.SDK.Api.General;
 using RenlaTo.Platform.SDK.Client;
-using RenlaTo.Platform.SDK.HelperMethods.General;
 using RenlaTo.Platform.SDK.HelperMethods.Server;
 using RenlaTo.Platform.SDK.Model.General.Auth;
 using RenlaTo.Platform.SDK.Model.Server.Queues;
@@ -44,10 +43,23 @@ public class TokenTests
         Assert.Equal("admin", (await ServerInfoWith(refreshed.Token)).Data.UserName);
         await Assert.ThrowsAsync<ApiException>(() => new AuthApi(_fixture.Url, null, true, null).RefreshCloudToken(_fixture.Url, cloud.RefreshToken));
 
-        var userInfo = new UserInfo { LoginUrl = _fixture.Url, Token = refreshed.Token, RefreshToken = refreshed.RefreshToken };
-        AuthManager.Instance.GetAuthMethods(userInfo, true).RefreshToken(userInfo);
-        Assert.NotEqual(refreshed.Token, userInfo.Token);
-        Assert.Equal("admin", (await ServerInfoWith(userInfo.Token)).Data.UserName);
+    }
+
+    [Fact]
+    public async Task HelperRefreshesACloudSignInAtTheLoginUrl()
+    {
+        var cloud = (await new AuthApi(_fixture.Url, null, true, null).GetCloudToken(_fixture.Url, "admin", StandInFixture.Password)).Data;
+        var userInfo = new UserInfo { ServerUrl = _fixture.Url, LoginUrl = _fixture.Url, ApiVersion = "1", Token = cloud.AccessToken, RefreshToken = cloud.RefreshToken };
+        var state = _fixture.Server.State;
+        state.Expire(cloud.AccessToken);
+        var before = state.Requests.Count;
+
+        Assert.Equal("Cloud-Queue", QueueMethods.CreateQueue(userInfo, new Queue { Name = "Cloud-Queue" }).Name);
+
+        var requests = state.Requests.Skip(before).ToList();
+        Assert.Single(requests, r => r.StartsWith("GET /api/v1/Auth/machine/RefreshToken/"));
+        Assert.DoesNotContain(requests, r => r.EndsWith("/Auth/Refresh"));
+        Assert.NotEqual(cloud.AccessToken, userInfo.Token);
     }
 
     [Fact]
@@ -76,13 +88,25 @@ public class TokenTests
 
             var failure = Assert.Throws<InvalidOperationException>(() => QueueMethods.GetQueueByName(userInfo, "Any-Queue"));
 
-            Assert.Contains("QueuesApi.GetQueueByName", failure.Message);
+            Assert.Equal("Error calling GetQueueByName: 401 Unauthorized", failure.Message);
             Assert.Equal(3, state.Requests.Count(r => r.Contains("GetQueueByName")) - before);
         }
         finally
         {
             state.TokenLifetime = TimeSpan.FromHours(1);
         }
+    }
+
+    [Fact]
+    public void HelperWhoseRefreshIsRefusedNamesTheRefreshCall()
+    {
+        var userInfo = _fixture.SignIn();
+        _fixture.Server.State.Expire(userInfo.Token);
+        userInfo.RefreshToken = "spent";
+
+        var failure = Assert.Throws<InvalidOperationException>(() => QueueMethods.GetQueueByName(userInfo, "Any-Queue"));
+
+        Assert.StartsWith("Exception when calling AuthApi.RefreshEnterpriseToken: Error calling EnterpriseRefreshToken:", failure.Message);
     }
 
     [Fact]

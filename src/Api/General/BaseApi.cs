@@ -122,7 +122,7 @@ namespace RenlaTo.Platform.SDK.Api.General
             var status = (int)response.StatusCode;
             if (status == 0 || status >= 400)
                 throw new ApiException(status,
-                    $"Error calling {name}: {(string.IsNullOrEmpty(response.Content) ? response.ErrorMessage : response.Content)}",
+                    $"Error calling {name}: {(!string.IsNullOrEmpty(response.Content) ? response.Content : status == 0 ? response.ErrorMessage : $"{status} {response.StatusDescription}")}",
                     response.Content);
             return response;
         }

@@ -42,8 +42,8 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
             catch (Exception ex)
             {
                 // Failures are rethrown as InvalidOperationException. A 401 within the retry
-                // budget is retried. Otherwise, any message other than exactly "One or more errors
-                // occurred." is kept with the API name in front. An inner message containing
+                // budget is retried. Otherwise, any exception other than an
+                // AggregateException keeps its message with the API name in front. An inner message containing
                 // "Invalid arguments to the API" is replaced by the service's error text. Anything
                 // else carries only the inner message.
                 string errorCode = UtilityMethods.GetErrorCode(ex);
@@ -63,7 +63,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // built with the token read before the refresh.
                     return GetWorkQueueByName(userInfo, name, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkQueuesApi)}.GetWorkQueues: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -105,7 +105,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // refreshed token.
                     return GetWorkGoalByName(userInfo, name, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkGoalsApi)}.{nameof(WorkGoalsApi.GetWorkGoalByName)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -146,7 +146,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // The same key is sent again through a client rebuilt from userInfo.
                     return GetWorkItemByKey(userInfo, key, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.GetWorkItemByKey)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -195,7 +195,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // The id is passed through unchanged; only count grows on each refresh.
                     return GetWorkItemType(userInfo, workItemTypeId, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.GetWorkItemType)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -234,7 +234,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // caller.
                     return AddWorkItem(userInfo, workItemView, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.AddWorkItem)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -274,7 +274,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // the caller of the first.
                     await AddWorkItemAction(userInfo, workItemId, action, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemActionsApi)}.AddWorkItemAction: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -310,7 +310,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
 
                     return UpdateWorkItem(userInfo, workItem, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.UpdateWorkItem)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -348,7 +348,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // has finished.
                     await AssignWorkItem(userInfo, workItemId, assignedTo, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.AssignWorkItem)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -385,7 +385,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // completes.
                     await DeleteWorkItem(userInfo, workItemId, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.DeleteWorkItem)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -429,7 +429,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // nothing either way.
                     ExportWorkItem(userInfo, workItemId, workItemName, workQueueId, directoryPath, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemsApi)}.{nameof(WorkItemsApi.ExportWorkItem)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -467,7 +467,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // refreshed token.
                     return GetWorkItemStatus(userInfo, workItemId, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemStatusesApi)}.GetStatus: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -505,7 +505,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // A 401 refreshes the token and asks again, at most twice.
                     return GetLatestWorkItemAction(userInfo, workItemId, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemActionsApi)}.{nameof(WorkItemActionsApi.GetLatestAction)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -543,7 +543,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // The same status object is resent after the token refresh.
                     return AddWorkItemStatus(userInfo, workItemId, status, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemStatusesApi)}.{nameof(WorkItemStatusesApi.AddStatus)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -586,7 +586,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // token.
                     return GetAttachments(userInfo, workItemId, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemAttachmentsApi)}.{nameof(WorkItemAttachmentsApi.GetAttachments)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -646,7 +646,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // builds a new stream list.
                     await AttachFiles(userInfo, workItemId, attachments, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemAttachmentsApi)}.{nameof(WorkItemAttachmentsApi.AttachFiles)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -688,7 +688,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // The retry repeats both the download and the write.
                     DownloadFile(userInfo, attachment, directoryPath, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException($"Exception when calling {nameof(WorkItemAttachmentsApi)}.{nameof(WorkItemAttachmentsApi.ExportAttachment)}: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));

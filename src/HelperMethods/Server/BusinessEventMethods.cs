@@ -49,10 +49,9 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                 }
                 else
                 {
-                    // "One or more errors occurred." is the AggregateException message, so only
-                    // then is the inner exception unwrapped; any other exception keeps its message
-                    // with the call name prefixed.
-                    if (ex.Message != "One or more errors occurred.")
+                    // Only an AggregateException has its inner exception unwrapped; any other
+                    // exception keeps its message with the call name prefixed.
+                    if (!(ex is AggregateException))
                         throw new InvalidOperationException("Exception when calling IntegrationEventsApi.RaiseBusinessEvent: " + ex.Message);
 
                     else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
@@ -69,7 +68,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
             var apiInstance = GetApiInstance(userInfo);
             try
             {
-                // .Result blocks and wraps any failure in an AggregateException, which the message
+                // .Result blocks and wraps any failure in an AggregateException, which the type
                 // check below unwraps.
                 IntegrationEvent result = apiInstance.GetBusinessEventByName(userInfo, eventName).Result.Data;
                 return result;
@@ -87,7 +86,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     return GetBusinessEventByName(userInfo, eventName, count);
                 }
 
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling IntegrationEventsApi.GetBusinessEventByName: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(GetInnerExceptionServiceErrorMessage(ex));

@@ -40,11 +40,11 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return GetCredentialByName(userInfo, name, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling CredentialsApi.GetCredentialByName: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
-                    // This is reached only when the outer message is exactly the wrapper text and
+                    // This is reached only when the exception is the AggregateException wrapper and
                     // the inner one mentions invalid arguments. The service's own error text is
                     // then reported in place of the inner message.
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(ex));
@@ -72,7 +72,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return PutCredential(userInfo, credential, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling CredentialsApi.Update: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -99,7 +99,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return GetPasswords(userInfo, id, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling CredentialsApi.GetPasswords: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -125,7 +125,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return GetCredential(userInfo, id, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling CredentialsApi.GetById: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {

@@ -34,7 +34,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return AcquireDistributedLock(userInfo, lockName, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling DistributedLocksApi.Acquire: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -63,7 +63,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return GetLatestStatus(userInfo, id, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling DistributedLocksApi.GetStatus: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -94,7 +94,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return ReleaseDistributedLock(userInfo, lockTransactionKey, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling DistributedLocksApi.Release: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -121,7 +121,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return RenewDistributedLock(userInfo, lockTransactionKey, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling DistributedLocksApi.Renew: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {

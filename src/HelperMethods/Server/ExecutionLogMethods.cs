@@ -29,7 +29,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return StartAutomation(userInfo, body, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling AutomationExecutionLogsApi.StartAutomation: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {
@@ -62,7 +62,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     // Each retry resends the whole end request with the same body.
                     return EndAutomation(userInfo, body, count);
                 }
-                else if (ex.Message != "One or more errors occurred.")
+                else if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling AutomationExecutionLogsApi.EndAutomation: " + ex.Message);
                 else if (ex.InnerException != null && ex.InnerException.Message.Contains("Invalid arguments to the API"))
                 {

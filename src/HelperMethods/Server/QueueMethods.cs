@@ -38,7 +38,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                         count += 1;
                         return GetQueueByName(userInfo, name, count);
                     }
-                    else if (e.Message != "One or more errors occurred.")
+                    else if (!(e is AggregateException))
                         throw new InvalidOperationException("Exception when calling QueuesApi.GetQueueByName: " + e.Message);
                     else if (e.InnerException != null && e.InnerException.Message.Contains("Invalid arguments to the API"))
                         throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(e));
@@ -68,7 +68,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                         count += 1;
                         return CreateQueue(userInfo, queue, count);
                     }
-                    else if (e.Message != "One or more errors occurred.")
+                    else if (!(e is AggregateException))
                         throw new InvalidOperationException("Exception when calling QueuesApi.Create: " + e.Message);
                     else if (e.InnerException != null && e.InnerException.Message.Contains("Invalid arguments to the API"))
                         throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(e));

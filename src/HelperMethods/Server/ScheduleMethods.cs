@@ -32,7 +32,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     count += 1;
                     return GetScheduleViewByName(userInfo, scheduleName, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                     throw new InvalidOperationException("Exception when calling SchedulesApi.GetScheduleViewByName: " + e.Message);
                 else if (e.InnerException != null && e.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(e));
@@ -85,7 +85,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                     // already built. It does not go through the branches below.
                     await RunSchedule(userInfo, scheduleView, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                     throw new InvalidOperationException("Exception when calling SchedulesApi.RunNow: " + e.Message);
                 else if (e.InnerException != null && e.InnerException.Message.Contains("Invalid arguments to the API"))
                     throw new InvalidOperationException(UtilityMethods.GetInnerExceptionServiceErrorMessage(e));

@@ -34,11 +34,11 @@ public static class StorageMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling StorageDrivesApi.GetDriveByName: " + ex.Message);
                 else
                 {
-                    // Reached only when the message is exactly the generic wrapper text. Only an
+                    // Reached only when the exception is the AggregateException wrapper. Only an
                     // inner message naming invalid arguments is replaced by the service's own
                     // error text; any other inner message, possibly null, is passed on.
                     if (ex.InnerException != null
@@ -73,7 +73,7 @@ public static class StorageMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling StorageFilesApi.GetFileByStoragePath: " + ex.Message);
                 else
                 {
@@ -111,7 +111,7 @@ public static class StorageMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling StorageFilesApi.UploadFile: " + ex.Message);
                 else
                 {
@@ -145,7 +145,7 @@ public static class StorageMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling StorageFilesApi.DownloadFile: " + ex.Message);
                 else
                 {

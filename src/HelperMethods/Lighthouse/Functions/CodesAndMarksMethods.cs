@@ -45,7 +45,7 @@ public class CodesAndMarksMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling QRCodesAndBarcodesApi.CreateQRCode: " + ex.Message);
                 else
                 {
@@ -87,7 +87,7 @@ public class CodesAndMarksMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling QRCodesAndBarcodesApi.ReadBarcode: " + ex.Message);
                 else
                 {
@@ -124,7 +124,7 @@ public class CodesAndMarksMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling QRCodesAndBarcodesApi.ReadMICR: " + ex.Message);
                 else
                 {

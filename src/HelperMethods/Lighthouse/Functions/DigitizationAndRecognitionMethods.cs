@@ -38,7 +38,7 @@ public class DigitizationAndRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling DigitizationAndRecognition.DetectShapes: " + ex.Message);
                 else
                 {

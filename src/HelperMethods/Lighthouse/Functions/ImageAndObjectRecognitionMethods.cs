@@ -46,7 +46,7 @@ public class ImageAndObjectRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling ImageAndObjectRecognition.DetectFaces: " + ex.Message);
                 else
                 {
@@ -89,7 +89,7 @@ public class ImageAndObjectRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling ImageAndObjectRecognition.RedactFaces: " + ex.Message);
                 else
                 {
@@ -131,7 +131,7 @@ public class ImageAndObjectRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling ImageAndObjectRecognition.DetectObjects: " + ex.Message);
                 else
                 {
@@ -179,7 +179,7 @@ public class ImageAndObjectRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling ImageAndObjectRecognition.ClassifyObjectsInImage: " + ex.Message);
                 else
                 {
@@ -217,7 +217,7 @@ public class ImageAndObjectRecognitionMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling ImageAndObjectRecognition.DescribeImage: " + ex.Message);
                 else
                 {

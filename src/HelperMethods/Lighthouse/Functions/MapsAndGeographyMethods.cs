@@ -41,7 +41,7 @@ public static class MapsAndGeographyMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling MapsAndGeographyApi.GetAddressFromCoordinates: " + ex.Message);
                 else
                 {
@@ -84,7 +84,7 @@ public static class MapsAndGeographyMethods
             else
             {
                 //Defining Extension Exception to nested signature
-                if (ex.Message != "One or more errors occurred.")
+                if (!(ex is AggregateException))
                     throw new InvalidOperationException("Exception when calling MapsAndGeographyApi.GetCoordinatesFromAddress: " + ex.Message);
                 else
                 {

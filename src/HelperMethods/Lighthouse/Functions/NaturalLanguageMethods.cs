@@ -46,9 +46,9 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Lighthouse.Functions
                     count += 1;
                     return SummarizeText(userInfo, longText, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                 {
-                    // Reached when the message differs from that exact text; the method name is
+                    // Reached when the exception is not an AggregateException; the method name is
                     // prefixed so the message names the failing call.
                     throw new InvalidOperationException("Exception when calling NaturalLanguageApi.SummarizeText: " + e.Message);
                 }
@@ -88,7 +88,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Lighthouse.Functions
                     count += 1;
                     return AnalyzeSentiments(userInfo, text, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                 {
                     throw new InvalidOperationException("Exception when calling NaturalLanguageApi.AnalyzeSentiments: " + e.Message);
                 }
@@ -123,7 +123,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Lighthouse.Functions
                     count += 1;
                     return AnalyzeEmotion(userInfo, text, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                 {
                     throw new InvalidOperationException("Exception when calling NaturalLanguageApi.AnalyzeEmotion: " + e.Message);
                 }
@@ -160,7 +160,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Lighthouse.Functions
                     count += 1;
                     return ClassifyText(userInfo, text, labels, count);
                 }
-                else if (e.Message != "One or more errors occurred.")
+                else if (!(e is AggregateException))
                 {
                     throw new InvalidOperationException("Exception when calling NaturalLanguageApi.ClassifyText: " + e.Message);
                 }

@@ -16,7 +16,8 @@ namespace RenlaTo.Platform.SDK.Model.General.Auth
         public string HeartbeatUrl { get; set; }
 
         /// <summary>
-        /// The cloud sign-in server, where a cloud token is refreshed.
+        /// The cloud sign-in server, where a cloud token is refreshed. Set for a cloud sign-in only:
+        /// when it is set, the helpers refresh the token there instead of at ServerUrl.
         /// </summary>
         public string LoginUrl { get; set; }
 
