@@ -52,6 +52,8 @@ public class BusinessCenterTests
         Assert.Equal("Checked", BusinessCenterMethods.UpdateWorkItem(_userInfo, found).Description);
         await BusinessCenterMethods.AssignWorkItem(_userInfo, found.Id.ToString(), "clerk");
         Assert.Equal("clerk", BusinessCenterMethods.GetWorkItemByKey(_userInfo, added.Key.ToString()).AssignedTo);
+        await BusinessCenterMethods.AssignWorkItem(_userInfo, added.Key.ToString(), "auditor");
+        Assert.Equal("auditor", BusinessCenterMethods.GetWorkItemByKey(_userInfo, added.Key.ToString()).AssignedTo);
 
         var folder = StandInFixture.NewFolder();
         BusinessCenterMethods.ExportWorkItem(_userInfo, found.Id.ToString(), found.Name, found.WorkQueueId.ToString(), folder);

@@ -39,6 +39,8 @@ public class LighthouseTests
         Assert.Equal(png.ToArray(), File.ReadAllBytes(saved));
         Assert.Equal("INV-1001 due 2026-12-31", barcode.Text);
         Assert.True(double.Parse(barcode.Coordinates.W, System.Globalization.CultureInfo.InvariantCulture) > 0);
+        var price = StandInFixture.TempFile("price.png", CodesAndMarksMethods.CreateQRCode(_userInfo, "Preis: 5 € — 東京", null).ToArray());
+        Assert.Equal("Preis: 5 € — 東京", CodesAndMarksMethods.ReadBarcode(_userInfo, price).Text);
         Assert.Equal(("021000021", "123456789", "0042"), (micr.Result.Routing_Number, micr.Result.Account_Number, micr.Result.Check_Number));
     }
 

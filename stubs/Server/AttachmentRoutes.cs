@@ -16,7 +16,7 @@ public static class AttachmentRoutes
         {
             if (!exists(parentId))
                 return Http.NotFound($"The record {parentId}");
-            var form = await request.ReadFormAsync();
+            var form = await Http.Form(request);
             var added = form.Files.Select(state.Store).Select(file => attach(parentId, file)).ToList();
             foreach (var attachment in added)
             {

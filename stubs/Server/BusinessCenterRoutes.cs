@@ -61,12 +61,15 @@ public static class BusinessCenterRoutes
             return Http.Json(stored);
         }));
 
-        center.MapPut("/WorkItems/{id:guid}/UpdateAssignTo", async (Guid id, HttpRequest request) => await WithWorkItem(state, id, stored =>
+        center.MapPut("/WorkItems/{id}/UpdateAssignTo", (string id, HttpRequest request) =>
         {
+            var stored = state.WorkItems.FirstOrDefault(w => w.Id.ToString() == id.ToLowerInvariant() || w.Key?.ToString() == id);
+            if (stored == null)
+                return Http.NotFound($"The work item {id}");
             var assignedTo = request.Query["AssignedTo"].ToString();
             stored.AssignedTo = assignedTo == "" ? state.UserName(request) : assignedTo;
-            return Task.FromResult(Http.Json(stored));
-        }));
+            return Http.Json(stored);
+        });
 
         center.MapDelete("/WorkItems/{id:guid}", async (Guid id) => await WithWorkItem(state, id, stored =>
         {

@@ -35,6 +35,12 @@ public static class Http
 
     public static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
+    /// <summary>
+    /// The request's form fields and files; none when it has no form content.
+    /// </summary>
+    public static async Task<IFormCollection> Form(HttpRequest request) =>
+        request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
+
     public static async Task<T> Body<T>(HttpRequest request)
     {
         using var reader = new StreamReader(request.Body);

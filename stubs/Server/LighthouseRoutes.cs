@@ -32,18 +32,22 @@ public static class LighthouseRoutes
             var data = await Content<DataViewModel>(request);
             if (string.IsNullOrEmpty(data?.Data))
                 return Http.Invalid("Data is required.");
-            using var qrCode = new QRCodeGenerator().CreateQrCode(data.Data, QRCodeGenerator.ECCLevel.Q);
+            using var qrCode = new QRCodeGenerator().CreateQrCode(data.Data, QRCodeGenerator.ECCLevel.Q, forceUtf8: true);
             return Results.Text(Convert.ToBase64String(new PngByteQRCode(qrCode).GetGraphic(10)));
         });
 
         run.MapPost("/barcode", async (HttpRequest request) => await WithImage(request, (bytes, image) =>
         {
-            var reader = new BarcodeReaderGeneric { Options = { TryHarder = true } };
-            var result = reader.Decode(new RGBLuminanceSource(image.Data, image.Width, image.Height, RGBLuminanceSource.BitmapFormat.RGBA32));
+            var source = new RGBLuminanceSource(image.Data, image.Width, image.Height, RGBLuminanceSource.BitmapFormat.RGBA32);
+            var result = new BarcodeReaderGeneric { Options = { TryHarder = true } }.Decode(source)
+                ?? new BarcodeReaderGeneric { Options = { PureBarcode = true } }.Decode(source);
             if (result == null)
                 return Http.Invalid("No barcode was found in the image.");
-            var xs = result.ResultPoints.Select(p => p.X).ToList();
-            var ys = result.ResultPoints.Select(p => p.Y).ToList();
+            var points = result.ResultPoints?.Length > 0
+                ? result.ResultPoints
+                : new[] { new ResultPoint(0, 0), new ResultPoint(image.Width, image.Height) };
+            var xs = points.Select(p => p.X).ToList();
+            var ys = points.Select(p => p.Y).ToList();
             return Http.Json(new ReadBarcodeResponseViewModel
             {
                 Text = result.Text,
@@ -172,7 +176,7 @@ public static class LighthouseRoutes
     /// </summary>
     private static async Task<T> Content<T>(HttpRequest request)
     {
-        var text = (await request.ReadFormAsync())["jsonSchemaContent"].ToString();
+        var text = (await Http.Form(request))["jsonSchemaContent"].ToString();
         if (text.TrimStart().StartsWith('"'))
             text = JsonConvert.DeserializeObject<string>(text);
         try
@@ -187,7 +191,7 @@ public static class LighthouseRoutes
 
     private static async Task<byte[]> Upload(HttpRequest request)
     {
-        var file = (await request.ReadFormAsync()).Files.GetFile("files");
+        var file = (await Http.Form(request)).Files.GetFile("files");
         if (file == null)
             return null;
         using var bytes = new MemoryStream();

@@ -40,7 +40,7 @@ public static class ServerRoutes
 
         api.MapPost("/Emails/send", async (HttpRequest request) =>
         {
-            var form = await request.ReadFormAsync();
+            var form = await Http.Form(request);
             EmailMessage message;
             try
             {
@@ -108,7 +108,7 @@ public static class ServerRoutes
 
         api.MapPost("/Assets", async (HttpRequest request) =>
         {
-            var form = await request.ReadFormAsync();
+            var form = await Http.Form(request);
             var asset = new Asset { CreatedOn = DateTime.UtcNow, CreatedBy = state.UserName(request) };
             var reasons = FillAsset(asset, form, state);
             if (state.Assets.Any(a => a.AgentId == null && Http.Same(a.Name, asset.Name)))
@@ -127,7 +127,7 @@ public static class ServerRoutes
             var asset = Http.Convert<Asset>(stored);
             asset.UpdatedOn = DateTime.UtcNow;
             asset.UpdatedBy = state.UserName(request);
-            var reasons = FillAsset(asset, await request.ReadFormAsync(), state);
+            var reasons = FillAsset(asset, await Http.Form(request), state);
             if (reasons.Length > 0)
                 return Http.Invalid(reasons);
             state.Assets[state.Assets.IndexOf(stored)] = asset;
@@ -219,7 +219,7 @@ public static class ServerRoutes
     {
         api.MapPost("/Automations", async (HttpRequest request) =>
         {
-            var form = await request.ReadFormAsync();
+            var form = await Http.Form(request);
             var automation = new Automation
             {
                 Name = form["Name"],

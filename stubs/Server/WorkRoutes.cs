@@ -264,7 +264,7 @@ public static class WorkRoutes
         {
             if (state.Drives.All(d => d.Id != driveId))
                 return Http.NotFound($"The drive {driveId}");
-            var form = await request.ReadFormAsync();
+            var form = await Http.Form(request);
             var folder = Folder(state, driveId, Normalize(form["StoragePath"]), state.UserName(request));
             var files = new List<FileFolderViewModel>();
             foreach (var upload in form.Files)
