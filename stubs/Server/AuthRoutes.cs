@@ -60,7 +60,7 @@ public static class AuthRoutes
                 MyOrganizations = session.User.Organizations
             });
         });
-        }
+    }
 
     private static IResult CloudTokens(Session session) =>
         Http.Json(new AuthTokenViewModel { AccessToken = session.Token, RefreshToken = session.RefreshToken });

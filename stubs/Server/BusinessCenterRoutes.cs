@@ -63,7 +63,8 @@ public static class BusinessCenterRoutes
 
         center.MapPut("/WorkItems/{id}/UpdateAssignTo", (string id, HttpRequest request) =>
         {
-            var stored = state.WorkItems.FirstOrDefault(w => w.Id.ToString() == id.ToLowerInvariant() || w.Key?.ToString() == id);
+            var guid = Guid.TryParse(id, out var parsed) ? parsed : (Guid?)null;
+            var stored = state.WorkItems.FirstOrDefault(w => w.Id == guid || w.Key?.ToString() == id);
             if (stored == null)
                 return Http.NotFound($"The work item {id}");
             var assignedTo = request.Query["AssignedTo"].ToString();

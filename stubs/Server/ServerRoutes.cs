@@ -96,7 +96,7 @@ public static class ServerRoutes
             var named = state.Assets.Where(a => Http.Same(a.Name, assetName) && (assetType == "" || Http.Same(a.Type, assetType))).ToList();
             var asset = named.FirstOrDefault(a => agentId != "" && Http.Same(a.AgentId?.ToString(), agentId))
                 ?? named.FirstOrDefault(a => a.AgentId == null);
-            return asset == null ? Http.NotFound($"The asset {assetName}") : Http.Json(asset);
+            return Http.Found(asset, $"The asset {assetName}");
         });
 
         api.MapPut("/Assets/{id:guid}/Add", (Guid id, HttpRequest request) => Calculate(state, request, id, "Number", true, (a, v) => a.NumberValue += v));
