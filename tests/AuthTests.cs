@@ -30,6 +30,9 @@ public class AuthTests
         Assert.Equal(signIn.PersonId, serverInfo.PersonId);
         Assert.Equal("admin", serverInfo.UserName);
         Assert.True(Assert.Single(serverInfo.MyOrganizations).IsAdministrator);
+
+        await using var twoCookies = await StandInFixture.Answering("Pong", "a=1", "b=2");
+        Assert.Equal("a=1,b=2", (await new AuthApi(twoCookies.Urls.First(), null, true, null).Ping("1")).Headers["Set-Cookie"]);
     }
 
     [Fact]

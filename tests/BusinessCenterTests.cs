@@ -1,5 +1,7 @@
 using System.IO.Compression;
 using System.Text;
+using Microsoft.AspNetCore.Mvc;
+using RenlaTo.Platform.SDK.Api.BusinessCenter;
 using RenlaTo.Platform.SDK.HelperMethods.BusinessCenter;
 using RenlaTo.Platform.SDK.Model.BusinessCenter.WorkItem;
 using RenlaTo.Platform.SDK.Model.General.Auth;
@@ -61,6 +63,10 @@ public class BusinessCenterTests
 
         await BusinessCenterMethods.DeleteWorkItem(_userInfo, found.Id.ToString());
         Assert.Throws<InvalidOperationException>(() => BusinessCenterMethods.GetWorkItemByKey(_userInfo, added.Key.ToString()));
+
+        await using var server = await StandInFixture.Answering("{\"message\": \"Deleted\"}");
+        var deleted = (await new WorkItemsApi(server.Urls.First(), null, true, null).DeleteWorkItem(_userInfo, found.Id.ToString())).Data;
+        Assert.Contains("Deleted", Assert.IsType<ObjectResult>(deleted).Value.ToString());
     }
 
     [Fact]

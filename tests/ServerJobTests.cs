@@ -40,6 +40,10 @@ public class ServerJobTests
         Assert.Equal("admin", alert.RaisedBy);
         Assert.Equal(AlertSeverity.High, alert.Severity);
         Assert.Contains(_fixture.Server.State.Alerts, a => a.Id == alert.Id && a.Title == "Disk almost full");
+
+        await using var twoCookies = await StandInFixture.Answering("{}", "a=1", "b=2");
+        Assert.Equal("a=1,b=2", (await new AlertsApi(twoCookies.Urls.First(), null, true, null).RaiseAlert(_userInfo,
+            new RaiseAlertViewModel { Title = "Disk almost full" })).Headers["Set-Cookie"]);
     }
 
     [Fact]

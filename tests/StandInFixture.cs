@@ -1,3 +1,6 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 using RenlaTo.Platform.SDK.Api.General;
 using RenlaTo.Platform.SDK.Model.General.Auth;
 using RenlaTo.Platform.StandIn;
@@ -39,6 +42,26 @@ public class StandInFixture : IAsyncLifetime
         var path = Path.Combine(NewFolder(), name);
         File.WriteAllBytes(path, bytes);
         return path;
+    }
+
+    /// <summary>
+    /// A server of the test's own on a free port of 127.0.0.1 that answers every request with
+    /// this JSON body and sets these cookies, each in a Set-Cookie header of its own.
+    /// </summary>
+    public static async Task<WebApplication> Answering(string body, params string[] cookies)
+    {
+        var builder = WebApplication.CreateBuilder(new[] { "--urls", "http://127.0.0.1:0" });
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        var app = builder.Build();
+        app.Run(context =>
+        {
+            foreach (var cookie in cookies)
+                context.Response.Headers.Append("Set-Cookie", cookie);
+            context.Response.ContentType = "application/json";
+            return context.Response.WriteAsync(body);
+        });
+        await app.StartAsync();
+        return app;
     }
 
     /// <summary>

@@ -31,6 +31,9 @@ public class TokenTests
         Assert.NotEqual(userInfo.Token, refreshed.Token);
         Assert.Equal("admin", (await ServerInfoWith(refreshed.Token)).Data.UserName);
         Assert.Equal(401, (await Assert.ThrowsAsync<ApiException>(() => ServerInfoWith(userInfo.Token))).ErrorCode);
+
+        await using var server = await StandInFixture.Answering("{\"jwt\": \"new-token\", \"refreshToken\": \"new-refresh\"}");
+        Assert.Equal("new-token", (await new AuthApi(server.Urls.First(), null, true, null).RefreshEnterpriseToken("1")).Data.Token);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Text;
+using Microsoft.AspNetCore.Mvc;
 using RenlaTo.Platform.SDK.Api.Server;
 using RenlaTo.Platform.SDK.Client;
 using RenlaTo.Platform.SDK.HelperMethods.Server;
@@ -50,6 +51,15 @@ public class WorkJobTests
         Assert.Equal("Idle", agent.LastReportedStatus);
         Assert.Equal("00-15-5D-0A-0B-0C", agent.MacAddresses);
         Assert.False(agent.IsConnected);
+
+        await using var elsewhere = await StandInFixture.Answering("{}", "a=1", "b=2");
+        _userInfo.HeartbeatUrl = elsewhere.Urls.First();
+        var agents = Agents;
+        await agents.AddHeartbeat(_userInfo, Agent01);
+        Assert.Equal(Guid.Parse(Agent01), (await agents.Resolve(_userInfo, new ResolveAgentViewModel { HostMachineName = "RENLATO-VM01" })).Data.AgentId);
+        var other = new AgentsApi(elsewhere.Urls.First(), null, true, null);
+        Assert.Equal("a=1,b=2", (await other.Connect(_userInfo, Agent01, new ConnectAgentViewModel { MachineName = "renlato-vm01" })).Headers["Set-Cookie"]);
+        Assert.IsType<ObjectResult>((await other.Disconnect(_userInfo, Agent01, new ConnectAgentViewModel { MachineName = "renlato-vm01" })).Data);
     }
 
     [Fact]

@@ -76,10 +76,10 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // WorkItemAction too. Callers tell success from failure by the returned status.
             var deserializedContent = JsonConvert.DeserializeObject<WorkItemAction>(restResponse.Content);
 
-            // ToDictionary throws an ArgumentException if two headers share a name. Each header's
-            // value is joined with commas into one string.
+            // Headers that share a name give one entry. Each header's
+            // values are joined with commas into one string.
             return new ApiResponse<WorkItemAction>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -130,7 +130,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItemAction>(restResponse.Content);
 
             return new ApiResponse<WorkItemAction>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
     }

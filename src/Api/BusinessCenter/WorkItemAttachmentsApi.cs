@@ -83,10 +83,10 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // the items from the page object.
             var deserializedContent = JsonConvert.DeserializeObject<PaginatedList<WorkItemAttachment>>(restResponse.Content);
 
-            // ToDictionary throws if a header name repeats. Multiple values of one header are
+            // Multiple values of one header, or of a header name that repeats, are
             // joined with commas.
             return new ApiResponse<PaginatedList<WorkItemAttachment>>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -139,7 +139,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<List<WorkItemAttachment>>(restResponse.Content);
 
             return new ApiResponse<List<WorkItemAttachment>>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -206,7 +206,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = GetFileResponse(restResponse);
 
             return new ApiResponse<FileResponseViewModel>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
     }

@@ -62,7 +62,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItemStatus>(restResponse.Content);
 
             return new ApiResponse<WorkItemStatus>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -106,7 +106,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItemStatus>(restResponse.Content);
 
             return new ApiResponse<WorkItemStatus>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
     }

@@ -74,10 +74,10 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // returned status code.
             var deserializedContent = JsonConvert.DeserializeObject<WorkItem>(restResponse.Content);
 
-            // ToDictionary throws if two headers share a name. Each header's values become one
+            // Headers that share a name give one entry. Each header's values become one
             // comma-joined string.
             return new ApiResponse<WorkItem>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -120,7 +120,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItemType>(restResponse.Content);
 
             return new ApiResponse<WorkItemType>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -158,7 +158,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItem>(restResponse.Content);
 
             return new ApiResponse<WorkItem>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -202,10 +202,10 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             RestResponse restResponse = await MakeRequest(Method.Delete, "DeleteWorkItem",
                     localVarPath, userInfo);
 
-            var deserializedContent = JsonConvert.DeserializeObject<IActionResult>(restResponse.Content);
+            var deserializedContent = new ObjectResult(JsonConvert.DeserializeObject(restResponse.Content));
 
             return new ApiResponse<IActionResult>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -261,7 +261,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkItem>(restResponse.Content);
 
             return new ApiResponse<WorkItem>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -321,7 +321,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<Model.BusinessCenter.WorkItem.WorkItem>(restResponse.Content);
 
             return new ApiResponse<Model.BusinessCenter.WorkItem.WorkItem>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
 
@@ -372,10 +372,10 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // GetFileResponse reads it instead of a JSON parse.
             var deserializedContent = GetFileResponse(restResponse);
 
-            // ToDictionary throws if a header name repeats. Values of one header are comma-joined
+            // A header name that repeats gives one entry. Values of one header are comma-joined
             // into a single string.
             return new ApiResponse<FileResponseViewModel>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
     }

@@ -62,7 +62,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             var deserializedContent = JsonConvert.DeserializeObject<WorkQueue>(restResponse.Content);
 
             return new ApiResponse<WorkQueue>((int)restResponse.StatusCode,
-                restResponse.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                restResponse.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 deserializedContent);
         }
     }

@@ -43,10 +43,10 @@ namespace RenlaTo.Platform.SDK.Api.General
             var path = "/api/v{apiVersion}/Auth/Ping";
 
             RestResponse resp = await MakeRequest(Method.Get, "Ping", path, null, null, null, null, null, null);
-            // Headers are copied into a dictionary keyed by name. ToDictionary throws if a name
-            // appears twice.
+            // Headers are copied into a dictionary keyed by name. A name that appears twice gives
+            // one entry, its values joined by commas.
             return new ApiResponse<string>((int)resp.StatusCode,
-                resp.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                resp.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 resp.Content);
         }
 
@@ -73,13 +73,14 @@ namespace RenlaTo.Platform.SDK.Api.General
             // The reply is read as a loose dictionary, not a typed model.
             Dictionary<String, object> response = JsonConvert.DeserializeObject<Dictionary<String, object>>(resp.Content);
             // The caller's model is updated in place and returned, so it holds the new tokens
-            // afterwards. Both keys must be in the reply: a missing key throws, and ?. only covers
-            // a null value.
+            // afterwards; without one, a new model holds them. Both keys must be in the reply: a
+            // missing key throws, and ?. only covers a null value.
+            body ??= new RefreshModel();
             body.Token = response["jwt"]?.ToString();
             body.RefreshToken = response["refreshToken"]?.ToString();
 
             return new ApiResponse<RefreshModel>((int)resp.StatusCode,
-                resp.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                resp.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 body);
         }
 
@@ -97,9 +98,9 @@ namespace RenlaTo.Platform.SDK.Api.General
             Configuration.BasePath = loginUrl;          
             
             ClearParams();
-            // The refresh token is sent as the last path segment of a GET, not in a body. This
-            // path has no leading slash, unlike the enterprise routes.
-            var path = "api/v1/Auth/machine/RefreshToken/" + refreshToken;
+            // The refresh token is sent, escaped, as the last path segment of a GET, not in a body.
+            // This path has no leading slash, unlike the enterprise routes.
+            var path = "api/v1/Auth/machine/RefreshToken/" + Uri.EscapeDataString(refreshToken);
 
             RestResponse resp = await MakeRequest(Method.Get, "CloudRefreshToken", path, null, null, null, null, null, null);
             var response = JsonConvert.DeserializeObject<AuthTokenViewModel>(resp.Content);
@@ -163,7 +164,7 @@ namespace RenlaTo.Platform.SDK.Api.General
             var response = JsonConvert.DeserializeObject<LocalAuthTokenResultViewModel>(resp.Content);
 
             return new ApiResponse<LocalAuthTokenResultViewModel>((int)resp.StatusCode,
-                resp.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                resp.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 response);
         }
 
@@ -223,7 +224,7 @@ namespace RenlaTo.Platform.SDK.Api.General
             var response =  JsonConvert.DeserializeObject<ServerInfo>(resp.Content);
 
             return new ApiResponse<ServerInfo>((int)resp.StatusCode,
-                resp.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                resp.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 response);
         }
     }

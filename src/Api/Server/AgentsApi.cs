@@ -80,10 +80,10 @@ namespace RenlaTo.Platform.SDK.Api.Server
             RestResponse response = await MakeRequest(Method.Patch, "Connect", apiPath, userInfo);
 
             // The status code is not inspected, so an error reply is still parsed as
-            // ConnectedViewModel. ToDictionary throws ArgumentException if two headers share a
-            // name.
+            // ConnectedViewModel. Headers that share a name give one entry, their values joined
+            // by commas.
             return new ApiResponse<ConnectedViewModel>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<ConnectedViewModel>(response.Content));
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<ConnectedViewModel>(response.Content));
 
             #endregion
         }
@@ -141,17 +141,17 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var apiPath = "/api/v{apiVersion}/Agents/{agentID}/Disconnect";
             RestResponse response = await MakeRequest(Method.Patch, "Disconnect", apiPath, userInfo);
 
-            var content = JsonConvert.DeserializeObject<IActionResult>(response.Content);
+            var content = new ObjectResult(JsonConvert.DeserializeObject(response.Content));
             return new ApiResponse<IActionResult>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), content);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), content);
 
             #endregion
         }
 
         /// <summary>
         /// Sends a heartbeat for the agent to userInfo.HeartbeatUrl instead of the configured base
-        /// path. It changes Configuration.BasePath and userInfo.AppId, and nothing here restores
-        /// either.
+        /// path, which is set back afterwards. It changes userInfo.AppId, and nothing here
+        /// restores that.
         /// </summary>
         public async Task<ApiResponse<HeartbeatPerformedViewModel>> AddHeartbeat(UserInfo userInfo, string agentId, HeartbeatViewModel body = null)
         {
@@ -170,6 +170,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             }
 
             //dynamically set url-path to heartbeatURL rather than automation engine URL
+            var basePath = Configuration.BasePath;
             Configuration.BasePath = userInfo.HeartbeatUrl;
             // Prefixes AppId with "global,", so "app1" becomes "global,app1". A null or empty
             // value stays as it is. A value that already contains "global" anywhere is left
@@ -187,10 +188,19 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             // make the HTTP request
             var apiPath = "/api/v{apiVersion}/Agents/{agentId}/AddHeartbeat";
-            RestResponse response = await MakeRequest(Method.Post, "AddHeartbeat", apiPath, userInfo);
+            RestResponse response;
+            try
+            {
+                response = await MakeRequest(Method.Post, "AddHeartbeat", apiPath, userInfo);
+            }
+            finally
+            {
+                // Later calls on this instance go to the configured base path again.
+                Configuration.BasePath = basePath;
+            }
 
             return new ApiResponse<HeartbeatPerformedViewModel>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<HeartbeatPerformedViewModel>(response.Content));
 
             #endregion
@@ -223,7 +233,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var content = JsonConvert.DeserializeObject<ResolvedAgentResponseViewModel>(response.Content);
 
             return new ApiResponse<ResolvedAgentResponseViewModel>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), content);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), content);
 
 
             #endregion
@@ -265,7 +275,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             RestResponse response = await MakeRequest(Method.Get, "GetAgent", apiPath, userInfo);
 
             return new ApiResponse<AgentViewModel>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<AgentViewModel>(response.Content));
 
             #endregion

@@ -59,7 +59,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // throw, and an empty one yields null.
             var content = JsonConvert.DeserializeObject<Alert>(response.Content);
             return new ApiResponse<Alert>((int) response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), 
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), 
                 content);
 
             #endregion

@@ -53,11 +53,11 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // make the HTTP request
             var response = await this.MakeRequest(RestSharp.Method.Get, "GetAssetByName", $"/api/v{{apiVersion}}/Assets/GetAssetByName/{{assetName}}", userInfo);
 
-            // ToDictionary keys headers by name, so it throws ArgumentException if a response
-            // repeats a header name. A null Content makes JsonConvert throw, and an empty body
+            // Headers are keyed by name, and a repeated name gives one entry with its values
+            // joined by commas. A null Content makes JsonConvert throw, and an empty body
             // gives a null payload.
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -83,7 +83,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "AddNumber", $"/api/v{{apiVersion}}/Assets/{{id}}/Add", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -108,7 +108,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "AppendText", $"/api/v{{apiVersion}}/Assets/{{id}}/Append", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -132,7 +132,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "DecrementNumber", $"/api/v{{apiVersion}}/Assets/{{id}}/Decrement", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -155,7 +155,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "IncrementNumber", $"/api/v{{apiVersion}}/Assets/{{id}}/Increment", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -180,7 +180,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "SubtractNumber", $"/api/v{{apiVersion}}/Assets/{{id}}/Subtract", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -216,7 +216,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "Update", $"/api/v{{apiVersion}}/Assets/{{id}}", userInfo);
 
             return new ApiResponse<Asset>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<Asset>(response.Content)
                 );
         }
@@ -243,7 +243,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Post, "Create", $"/api/v{{apiVersion}}/Assets", userInfo);
 
             return new ApiResponse<GlobalAssetViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<GlobalAssetViewModel>(response.Content)
                 );
         }
@@ -268,7 +268,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // instead of JsonConvert.
             var fileResponse = GetFileResponse(response);
             return new ApiResponse<FileResponseViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 fileResponse);
         }
     }

@@ -39,7 +39,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Post, "StartAutomation", $"/api/v{{apiVersion}}/AutomationExecutionLogs/StartAutomation", userInfo);
 
             return new ApiResponse<AutomationExecutionLog>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<AutomationExecutionLog>(response.Content)
                 );
         }
@@ -62,7 +62,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await this.MakeRequest(RestSharp.Method.Put, "EndAutomation", $"/api/v{{apiVersion}}/AutomationExecutionLogs/{{id}}/EndAutomation", userInfo);
 
             return new ApiResponse<AutomationExecutionLog>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<AutomationExecutionLog>(response.Content)
                 );
         }

@@ -54,9 +54,9 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Post, "UpdateParameters", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<List<AutomationParameter>>(response.Content);
 
-            // ToDictionary throws if the reply lists the same header name twice. An empty reply
+            // A header name the reply lists twice gives one entry. An empty reply
             // body leaves _obj null, while status and headers are still returned.
-            return new ApiResponse<List<AutomationParameter>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<List<AutomationParameter>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Post, "Upload", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<Automation>(response.Content);
 
-            return new ApiResponse<Automation>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<Automation>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
 
@@ -113,7 +113,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetAllView", path, userInfo, filter, orderBy, top, skip);
             var _obj = JsonConvert.DeserializeObject<PaginatedList<AllAutomationsViewModel>>(response.Content);
 
-            return new ApiResponse<PaginatedList<AllAutomationsViewModel>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<PaginatedList<AllAutomationsViewModel>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetViewById", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<AutomationViewModel>(response.Content);
 
-            return new ApiResponse<AutomationViewModel>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<AutomationViewModel>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // as text and could change them.
             var _obj = WriteByteArrayToStream(response.RawBytes);
 
-            return new ApiResponse<MemoryStream>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<MemoryStream>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetAutomation", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<Automation>(response.Content);
 
-            return new ApiResponse<Automation>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<Automation>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
     }
 }

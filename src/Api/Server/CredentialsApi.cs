@@ -51,9 +51,9 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetCredentialByName", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<Credential>(response.Content);
 
-            // A reply that repeats a header name makes ToDictionary throw. An empty body
+            // A repeated header name gives one entry, its values joined by commas. An empty body
             // deserializes to a null credential, while status and headers are still returned.
-            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Put, "Update", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<Credential>(response.Content);
 
-            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetPasswords", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<GetCredentialPasswordViewModel>(response.Content);
 
-            return new ApiResponse<GetCredentialPasswordViewModel>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<GetCredentialPasswordViewModel>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Get, "GetById", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<Credential>(response.Content);
 
-            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<Credential>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Put, "Acquire", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<DistributedLockStatus>(response.Content);
 
-            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Put, "Release", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<DistributedLockStatus>(response.Content);
 
-            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var response = await MakeRequest(Method.Put, "Renew", path, userInfo);
             var _obj = JsonConvert.DeserializeObject<DistributedLockStatus>(response.Content);
 
-            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // status, while the status code and headers are still returned.
             var _obj = JsonConvert.DeserializeObject<DistributedLockStatus>(response.Content);
 
-            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), _obj);
+            return new ApiResponse<DistributedLockStatus>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), _obj);
         }
     }
 }

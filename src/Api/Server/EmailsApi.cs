@@ -40,7 +40,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             // The body is deserialized without any check of the status code here.
             return new ApiResponse<EmailViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<EmailViewModel>(response.Content));
         }
     }

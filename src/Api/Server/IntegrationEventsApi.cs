@@ -38,7 +38,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "RaiseBusinessEvent", path, userInfo);
 			IntegrationEvent result = JsonConvert.DeserializeObject<IntegrationEvent>(response.Content);
 			return new ApiResponse<IntegrationEvent>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		public async System.Threading.Tasks.Task<ApiResponse<IntegrationEvent>> GetBusinessEventByName(UserInfo userInfo, string eventName)
@@ -57,7 +57,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			// The result is deserialized whatever the status code; nothing here checks it.
 			IntegrationEvent result = JsonConvert.DeserializeObject<IntegrationEvent>(response.Content);
 			return new ApiResponse<IntegrationEvent>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 	}
 }

@@ -50,9 +50,9 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
 			// make the HTTP request
 			RestResponse response = (RestResponse)await MakeRequest(Method.Patch, "Patch", path, userInfo);
-			IActionResult result = JsonConvert.DeserializeObject<IActionResult>(response.Content);
+			IActionResult result = new ObjectResult(JsonConvert.DeserializeObject(response.Content));
 			return new ApiResponse<IActionResult>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			// StatusCode is handed back unchecked alongside whatever the body deserializes to.
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		/// <summary>
@@ -119,7 +119,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Put, "UpdateStatus", path, userInfo);
 
 			return new ApiResponse<Job>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<Job>(response.Content));
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<Job>(response.Content));
 		}
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Put, "UpdateJobWithBusinessEntity", path, userInfo);
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		/// <summary>
@@ -179,7 +179,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "AddCheckpoint", path, userInfo);
 			JobCheckpoint result = JsonConvert.DeserializeObject<JobCheckpoint>(response.Content);
 			return new ApiResponse<JobCheckpoint>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 
 		}
 
@@ -205,7 +205,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "Create", path, userInfo);
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		/// <summary>
@@ -231,7 +231,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "Get", path, userInfo);
 
 			return new ApiResponse<Job>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<Job>(response.Content));
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<Job>(response.Content));
 		}
 
 		/// <summary>
@@ -260,7 +260,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetCheckpoints", path, userInfo, filter, orderBy, top, skip);
 
 			return new ApiResponse<PaginatedList<JobCheckpoint>>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
 				JsonConvert.DeserializeObject<PaginatedList<JobCheckpoint>>(response.Content));
 		}
 
@@ -290,7 +290,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
 			JobCheckpoint result = JsonConvert.DeserializeObject<JobCheckpoint>(response.Content);
 			return new ApiResponse<JobCheckpoint>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
 		}
 
 		/// <summary>
@@ -317,7 +317,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetJobView", path, userInfo);
 
 			return new ApiResponse<JobViewModel>((int)response.StatusCode,
-				response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<JobViewModel>(response.Content));
+				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<JobViewModel>(response.Content));
 		}
 	}
 }

@@ -67,9 +67,9 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // filter, orderBy, top and skip are passed by position after the named arguments, so
             // their order must match MakeRequest's parameter list.
             RestResponse response = await MakeRequest(method: Method.Get, name: "GetAll", endPoint: controllerName, userInfo, filter, orderBy, top, skip);
-            // ToDictionary throws if two response headers share a name. The body is parsed as a
+            // Response headers that share a name give one entry. The body is parsed as a
             // paged list whatever the status code.
-            return new ApiResponse<PaginatedList<QueueItemAttachment>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<PaginatedList<QueueItemAttachment>>(response.Content));
+            return new ApiResponse<PaginatedList<QueueItemAttachment>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<PaginatedList<QueueItemAttachment>>(response.Content));
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // Unlike GetAll, no filter or paging values are passed, so only path and file
             // parameters go with this POST.
             RestResponse response = await MakeRequest(method: Method.Post, name: "AttachFiles", endPoint: controllerName, userInfo);
-            return new ApiResponse<List<QueueItemAttachment>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), JsonConvert.DeserializeObject<List<QueueItemAttachment>>(response.Content));
+            return new ApiResponse<List<QueueItemAttachment>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<List<QueueItemAttachment>>(response.Content));
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // The body is read as a file by GetFileResponse rather than parsed as JSON like the
             // other calls.
             FileResponseViewModel localVarResponse = GetFileResponse(response);
-            return new ApiResponse<FileResponseViewModel>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), localVarResponse);
+            return new ApiResponse<FileResponseViewModel>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), localVarResponse);
         }
     }
 }

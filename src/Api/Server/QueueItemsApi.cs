@@ -56,7 +56,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // The cast gives the numeric HTTP code, e.g. 404 for NotFound. Each header becomes one
             // dictionary entry keyed by name, with its value joined by commas into a single
             // string.
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -76,7 +76,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItem>(response.Content);
 
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -100,7 +100,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItemViewModel>(response.Content);
 
-            return new ApiResponse<QueueItemViewModel>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItemViewModel>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -119,7 +119,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItemViewModel>(response.Content);
 
-            return new ApiResponse<QueueItemViewModel>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItemViewModel>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -138,7 +138,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<List<QueueItemViewModel>>(response.Content);
 
-            return new ApiResponse<List<QueueItemViewModel>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<List<QueueItemViewModel>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -157,7 +157,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItem>(response.Content);
 
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -178,7 +178,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItem>(response.Content);
 
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -196,7 +196,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<PaginatedList<QueueItem>>(response.Content);
 
-            return new ApiResponse<PaginatedList<QueueItem>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<PaginatedList<QueueItem>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -216,7 +216,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItem>(response.Content);
 
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -241,9 +241,9 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var response = await MakeRequest(Method.Patch, "Patch", "/api/v{apiVersion}/QueueItems/{id}", userInfo, null, null, null, null, null);
 
-            var result = JsonConvert.DeserializeObject<IActionResult>(response.Content);
+            var result = new ObjectResult(JsonConvert.DeserializeObject(response.Content));
 
-            return new ApiResponse<IActionResult>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<IActionResult>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -266,7 +266,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<QueueItem>(response.Content);
 
-            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<QueueItem>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -289,7 +289,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<PaginatedList<QueueItem>>(response.Content);
 
-            return new ApiResponse<PaginatedList<QueueItem>>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<PaginatedList<QueueItem>>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<Queue>(response.Content);
 
-            return new ApiResponse<Queue>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<Queue>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
 
         ///<exception cref="RenlaTo.Platform.SDK.Client.ApiException">Thrown when fails to make API call</exception>
@@ -63,7 +63,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 
             var result = JsonConvert.DeserializeObject<Queue>(response.Content);
 
-            return new ApiResponse<Queue>((int)response.StatusCode, response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), result);
+            return new ApiResponse<Queue>((int)response.StatusCode, response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
         }
     }
 }

@@ -58,10 +58,10 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // body of another shape can throw from JsonConvert.
             var data = JsonConvert.DeserializeObject<PaginatedList<AllSchedulesViewModel>>(response.Content);
 
-            // Each header becomes one entry with its values joined by commas. ToDictionary throws
-            // if two headers share a name.
+            // Each header name becomes one entry with its values joined by commas, also when
+            // the name repeats.
             return new ApiResponse<PaginatedList<AllSchedulesViewModel>>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), data);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), data);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var data = JsonConvert.DeserializeObject<ScheduleViewModel>(response.Content);
 
             return new ApiResponse<ScheduleViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), data);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), data);
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // empty list.
             var data = JsonConvert.DeserializeObject<List<Guid?>>(response.Content);
             return new ApiResponse<List<Guid?>>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), data);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), data);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // Deserialized without checking the status code. An empty body yields a null
             // StorageDrive.
             return new ApiResponse<StorageDrive>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<StorageDrive>(response.Content));
         }
 
@@ -75,7 +75,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
                 userInfo);
 
             return new ApiResponse<StorageDrive>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 JsonConvert.DeserializeObject<StorageDrive>(response.Content));
         }
     }

@@ -55,7 +55,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var data = JsonConvert.DeserializeObject<PaginatedList<FileFolderViewModel>>(response.Content).Items.FirstOrDefault();
 
             return new ApiResponse<FileFolderViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), data);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), data);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var data = JsonConvert.DeserializeObject<PaginatedList<FileFolderViewModel>>(response.Content).Items.FirstOrDefault();
 
             return new ApiResponse<FileFolderViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)), data);
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), data);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // The body goes to GetFileResponse and is not parsed as JSON, since this endpoint
             // returns file content.
             return new ApiResponse<FileResponseViewModel>((int)response.StatusCode,
-                response.Headers.ToDictionary(x => x.Name, x => string.Join(",", x.Value)),
+                response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
                 GetFileResponse(response));
         }
     }
