@@ -101,6 +101,10 @@ public class BusinessCenterTests
         Assert.Equal("%PDF-1.4 invoice", File.ReadAllText(Path.Combine(folder, "invoice-1003.pdf")));
         using var zip = ZipFile.OpenRead(Path.Combine(folder, $"WorkItem-{workItem.Key}.zip"));
         Assert.Equal(new[] { $"WorkItem-{workItem.Key}.json", "invoice-1003.pdf", "note.txt" }, zip.Entries.Select(e => e.Name));
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() =>
+            BusinessCenterMethods.AttachFiles(_userInfo, workItem.Id, new List<string> { scan, Path.Combine(folder, "missing.txt") }));
+        new FileStream(scan, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
     }
 
     [Fact]

@@ -616,20 +616,27 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
                     // therefore throws before anything is sent, and the catch maps that exception
                     // like a server error.
                     List<FileStream> attachmentsList = new List<FileStream>();
-                    foreach (var filePath in attachments)
+                    try
                     {
-                        // FileAccess.Read is enough, because the streams are only read for the
-                        // upload.
-                        var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                        attachmentsList.Add(fileStream);
+                        foreach (var filePath in attachments)
+                        {
+                            // FileAccess.Read is enough, because the streams are only read for the
+                            // upload.
+                            var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                            attachmentsList.Add(fileStream);
+                        }
+                        // The Guid is sent as its string form.
+                        await workItemAttachmentsApi.AttachFiles(userInfo, workItemId.ToString(), attachmentsList);
                     }
-                    // The Guid is sent as its string form.
-                    await workItemAttachmentsApi.AttachFiles(userInfo, workItemId.ToString(), attachmentsList);
-                    foreach (FileStream attachment in attachmentsList)
+                    finally
                     {
-                        attachment.Flush();
-                        attachment.Dispose();
-                        attachment.Close();
+                        // The streams opened so far are closed whether the upload succeeds or not.
+                        foreach (FileStream attachment in attachmentsList)
+                        {
+                            attachment.Flush();
+                            attachment.Dispose();
+                            attachment.Close();
+                        }
                     }
                 }
             }
