@@ -146,6 +146,11 @@ public class ServerJobTests
 
         Assert.Equal("mail.renlato.example", CredentialMethods.GetCredential(_userInfo, global.Id.ToString()).Domain);
         Assert.Equal("Mailer-Secret-1", CredentialMethods.GetPasswords(_userInfo, global.Id.Value).PasswordSecret);
+
+        global.PasswordHash = "stored-hash";
+        global.Certificate = "-----BEGIN EC PRIVATE KEY-----";
+        Assert.DoesNotContain("stored-hash", global.ToString());
+        Assert.DoesNotContain("PRIVATE KEY", global.ToString());
     }
 
     [Fact]

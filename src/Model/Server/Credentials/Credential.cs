@@ -62,7 +62,7 @@ namespace RenlaTo.Platform.SDK.Model.Server.Credentials
 		public string NextRotationPassword { get; set; }
 
 		/// <summary>
-		/// Not masked: ToString prints this value in full.
+		/// Masked by ToString, like the secrets.
 		/// </summary>
 		public string PasswordHash { get; set; }
 
@@ -89,13 +89,13 @@ namespace RenlaTo.Platform.SDK.Model.Server.Credentials
 		public Guid? AppDefinitionId { get; set; }
 
 		/// <summary>
-		/// Multi-line dump of every field. PasswordSecret, NextRotationPassword and PrivateKey are
-		/// masked, while PasswordHash, Certificate and PublicKey print as stored.
+		/// Multi-line dump of every field. PasswordSecret, NextRotationPassword, PasswordHash,
+		/// Certificate and PrivateKey are masked, while PublicKey prints as stored.
 		/// </summary>
 		public override string ToString()
 		{
 			// AppDefinitionId is printed under the label AreaId.
-			var credential = $"[Name: {Name}\nId: {Id}\nProvider: {Provider}\nManager: {Manager}\nStartDate: {StartDate}\nEndDate: {EndDate}\nDomain: {Domain}\nUserName: {UserName}\nPasswordSecret: *Secure String*\nNextRotationPassword: *Secure String*\nPasswordHash: {PasswordHash}\nCertificate: {Certificate}\nAgentId: {AgentId}\nUserId: {UserId}\nCredentialPolicyId: {CredentialPolicyId}\nPublicKey: {PublicKey}\nPrivateKey: *Secure String*\nIsDeleted: {IsDeleted}\nDeletedBy: {DeletedBy}\nDeleteOn: {DeleteOn}\nCreatedBy: {CreatedBy}\nCreatedOn: {CreatedOn}\nTimestamp: {Timestamp}\nUpdatedOn: {UpdatedOn}\nUpdatedBy: {UpdatedBy}\n" +
+			var credential = $"[Name: {Name}\nId: {Id}\nProvider: {Provider}\nManager: {Manager}\nStartDate: {StartDate}\nEndDate: {EndDate}\nDomain: {Domain}\nUserName: {UserName}\nPasswordSecret: *Secure String*\nNextRotationPassword: *Secure String*\nPasswordHash: *Secure String*\nCertificate: *Secure String*\nAgentId: {AgentId}\nUserId: {UserId}\nCredentialPolicyId: {CredentialPolicyId}\nPublicKey: {PublicKey}\nPrivateKey: *Secure String*\nIsDeleted: {IsDeleted}\nDeletedBy: {DeletedBy}\nDeleteOn: {DeleteOn}\nCreatedBy: {CreatedBy}\nCreatedOn: {CreatedOn}\nTimestamp: {Timestamp}\nUpdatedOn: {UpdatedOn}\nUpdatedBy: {UpdatedBy}\n" +
 				$"OrganizationId: {OrganizationId}\nAreaId: {AppDefinitionId}]";
 			return credential;
 		}
