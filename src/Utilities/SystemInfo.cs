@@ -13,7 +13,8 @@ namespace RenlaTo.Platform.SDK.Utilities
 
         /// <summary>
         /// Picks the fastest interface whose address has at least 12 hex digits, keeping the first
-        /// one on ties. For example, "001A2B3C4D5E" becomes "00-1A-2B-3C-4D-5E".
+        /// one on ties. For example, "001A2B3C4D5E" becomes "00-1A-2B-3C-4D-5E". Without such an
+        /// interface, as with loopback alone, the result is empty.
         /// </summary>
         public static string GetMacAddress()
         {
@@ -31,7 +32,7 @@ namespace RenlaTo.Platform.SDK.Utilities
                     macAddress = tempMac;
                 }
             }
-            return String.Join("-", Enumerable.Range(0, 6).Select(i => macAddress.Substring(2 * i, 2)));
+            return macAddress.Length == 0 ? macAddress : String.Join("-", Enumerable.Range(0, 6).Select(i => macAddress.Substring(2 * i, 2)));
         }
     }
 }

@@ -28,9 +28,9 @@ public class CodesAndMarksMethods
             if (!string.IsNullOrEmpty(filePath) && Directory.Exists(filePath) && streamData != null)
                 File.WriteAllBytes(Path.Combine(filePath, Path.GetFileName(streamData.FileName)), streamData.Stream.ToArray());
 
-            // The caller gets the same stream that was saved; ToArray copies the whole buffer
-            // whatever its position, so saving does not move it.
-            return streamData.Stream;
+            // The caller gets the same stream that was saved, or null with no response; ToArray
+            // copies the whole buffer whatever its position, so saving does not move it.
+            return streamData?.Stream;
         }
         catch (Exception ex)
         {

@@ -13,7 +13,7 @@ namespace RenlaTo.Platform.SDK.Model.General.Entity
         [MaxLength(100, ErrorMessage = "Name must be 100 characters or less.")]
         [Required]
         [MinLength(3, ErrorMessage = "Name must be at least 3 characters.")]
-        [RegularExpression(@"[^\s][A-Za-z0-9_.\s-]+[^\s]$", ErrorMessage = "Name can only contain alphanumeric characters with underscore, hyphen and period.")]
+        [RegularExpression(@"[A-Za-z0-9_.-][A-Za-z0-9_.\s-]+[A-Za-z0-9_.-]$", ErrorMessage = "Name can only contain alphanumeric characters with underscore, hyphen and period.")]
         public string Name { get; set; } = string.Empty;
     }
 }
