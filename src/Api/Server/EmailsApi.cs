@@ -36,7 +36,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             AddFileParams(attachmentsList, "Files");
 
             // make the HTTP request
-            RestResponse response = (RestResponse)await MakeRequest(Method.Post, "Send", path, userInfo);
+            RestResponse response = await MakeRequest(Method.Post, "Send", path, userInfo);
 
             // The body is deserialized without any check of the status code here.
             return new ApiResponse<EmailViewModel>((int)response.StatusCode,

@@ -35,7 +35,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "RaiseBusinessEvent", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Post, "RaiseBusinessEvent", path, userInfo);
 			IntegrationEvent result = JsonConvert.DeserializeObject<IntegrationEvent>(response.Content);
 			return new ApiResponse<IntegrationEvent>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
@@ -53,7 +53,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			if (eventName != null) PathParams.Add("businessEventName", Configuration.ApiClient.ParameterToString(eventName)); // path parameter
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetBusinessEventByName", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Get, "GetBusinessEventByName", path, userInfo);
 			// The result is deserialized whatever the status code; nothing here checks it.
 			IntegrationEvent result = JsonConvert.DeserializeObject<IntegrationEvent>(response.Content);
 			return new ApiResponse<IntegrationEvent>((int)response.StatusCode,

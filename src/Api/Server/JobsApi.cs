@@ -49,7 +49,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Patch, "Patch", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Patch, "Patch", path, userInfo);
 			IActionResult result = new ObjectResult(JsonConvert.DeserializeObject(response.Content));
 			return new ApiResponse<IActionResult>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
@@ -78,7 +78,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Put, "Update", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Put, "Update", path, userInfo);
 			// StatusCode is handed back unchecked alongside whatever the body deserializes to.
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
@@ -116,7 +116,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Put, "UpdateStatus", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Put, "UpdateStatus", path, userInfo);
 
 			return new ApiResponse<Job>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<Job>(response.Content));
@@ -144,7 +144,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Put, "UpdateJobWithBusinessEntity", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Put, "UpdateJobWithBusinessEntity", path, userInfo);
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
@@ -176,7 +176,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "AddCheckpoint", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Post, "AddCheckpoint", path, userInfo);
 			JobCheckpoint result = JsonConvert.DeserializeObject<JobCheckpoint>(response.Content);
 			return new ApiResponse<JobCheckpoint>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
@@ -202,7 +202,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			AddBody(body);
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Post, "Create", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Post, "Create", path, userInfo);
 			Job result = JsonConvert.DeserializeObject<Job>(response.Content);
 			return new ApiResponse<Job>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), result);
@@ -228,7 +228,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "Get", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Get, "Get", path, userInfo);
 
 			return new ApiResponse<Job>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<Job>(response.Content));
@@ -257,7 +257,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			if (jobId != null) PathParams.Add("jobId", Configuration.ApiClient.ParameterToString(jobId)); // path parameter
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetCheckpoints", path, userInfo, filter, orderBy, top, skip);
+			RestResponse response = await MakeRequest(Method.Get, "GetCheckpoints", path, userInfo, filter, orderBy, top, skip);
 
 			return new ApiResponse<PaginatedList<JobCheckpoint>>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))),
@@ -286,7 +286,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetCheckpoint", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Get, "GetCheckpoint", path, userInfo);
 
 			JobCheckpoint result = JsonConvert.DeserializeObject<JobCheckpoint>(response.Content);
 			return new ApiResponse<JobCheckpoint>((int)response.StatusCode,
@@ -314,7 +314,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
 			if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter
 
 			// make the HTTP request
-			RestResponse response = (RestResponse)await MakeRequest(Method.Get, "GetJobView", path, userInfo);
+			RestResponse response = await MakeRequest(Method.Get, "GetJobView", path, userInfo);
 
 			return new ApiResponse<JobViewModel>((int)response.StatusCode,
 				response.Headers.GroupBy(x => x.Name).ToDictionary(x => x.Key, x => string.Join(",", x.Select(y => y.Value))), JsonConvert.DeserializeObject<JobViewModel>(response.Content));

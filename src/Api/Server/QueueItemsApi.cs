@@ -36,7 +36,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         {
             // This 400 is raised locally, before any request is built, so no network call is made
             // when the version is missing.
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Commit");
 
             // The parameter collections belong to the instance, not to the call. Clearing them
@@ -63,7 +63,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItem)</returns>
         public async Task<ApiResponse<QueueItem>> Archive(UserInfo userInfo, string queueItemId)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Archive");
 
             ClearParams();
@@ -83,7 +83,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItemViewModel)</returns>
         public async Task<ApiResponse<QueueItemViewModel>> Dequeue(UserInfo userInfo, string? queueId = null, string? queueItemId = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Dequeue");
 
             ClearParams();
@@ -107,7 +107,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItemViewModel)</returns>
         public async Task<ApiResponse<QueueItemViewModel>> Enqueue(UserInfo userInfo, QueueItem? body = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Enqueue");
 
             ClearParams();
@@ -126,7 +126,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(List of QueueItemViewModel)</returns>
         public async Task<ApiResponse<List<QueueItemViewModel>>> EnqueueMany(UserInfo userInfo,List<QueueItem>? body = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->EnqueueMany");
 
             ClearParams();
@@ -145,7 +145,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItem)</returns>
         public async Task<ApiResponse<QueueItem>> Extend(UserInfo userInfo, string? transactionKey = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Extend");
 
             ClearParams();
@@ -164,7 +164,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItem)</returns>
         public async Task<ApiResponse<QueueItem>> Postpone(UserInfo userInfo, DateTime postponeUntil, string? transactionKey = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Postpone");
 
             ClearParams();
@@ -185,7 +185,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(PaginatedList of QueueItem)</returns>
         public async Task<ApiResponse<PaginatedList<QueueItem>>> GetAll(UserInfo userInfo,string? filter = null, string? orderBy = null, int? top = null, int? skip = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->GetAll");
 
             ClearParams();
@@ -203,7 +203,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItem)</returns>
         public async Task<ApiResponse<QueueItem>> GetByTransactionKey(UserInfo userInfo, string transactionKey)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->GetByTransactionKey");
 
             ClearParams();
@@ -228,7 +228,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
                 throw new ApiException(400, "Missing required parameter 'id' when calling QueueItemsApi->Patch");
             // The id is checked before the API version, so a call missing both reports the missing
             // id.
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Patch");
 
             ClearParams();
@@ -250,7 +250,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(QueueItem)</returns>
         public async Task<ApiResponse<QueueItem>> Rollback(UserInfo userInfo, string? transactionKey = null, string? errorCode = null, string? errorMessage = null, bool? isFatal = null, string? resultJson = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->Rollback");
 
             ClearParams();
@@ -277,7 +277,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             if (id == null)
                 throw new ApiException(400, "Missing required parameter 'id' when calling QueueItemsApi->GetById");
             // As in Patch, a missing id is reported before a missing API version.
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueueItemsApi->GetById");
 
             ClearParams();

@@ -30,7 +30,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(Queue)</returns>
         public async Task<ApiResponse<Queue>> GetQueueByName(UserInfo userInfo, string name)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueuesApi->GetQueueByName");
 
             ClearParams();
@@ -50,7 +50,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
         ///<returns>Task of ApiResponse(Queue)</returns>
         public async Task<ApiResponse<Queue>> Create(UserInfo userInfo,Queue? body = null)
         {
-            if ((object)userInfo.ApiVersion == null)
+            if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling QueuesApi->Create");
 
             ClearParams();
