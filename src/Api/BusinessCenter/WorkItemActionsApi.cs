@@ -45,7 +45,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             GetLatestAction(UserInfo userInfo, string workItemId)
         {
             // verify the required parameter 'workItemId' is set
-            if ((workItemId) == null)
+            if (workItemId == null)
                 throw new ApiException(400,
                     "Missing required parameter 'workItemId' when calling WorkItemActionsApi->GetLatestAction");
 
@@ -63,7 +63,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
 
             // This is always true at this point, since null was rejected above. The value fills
             // the {workItemId} segment of the path template.
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                     .ParameterToString(workItemId)); // path parameter
@@ -108,13 +108,13 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
                     "Missing required parameter 'apiVersion' when calling WorkItemActionsApi->AddAction");
 
             // verify the required parameter 'body' is set
-            if ((body) == null)
+            if (body == null)
                 throw new ApiException(400,
                     "Missing required parameter 'body' when calling WorkItemActionsApi->AddAction");
 
             ClearParams();
 
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                     .ParameterToString(workItemId)); // path parameter

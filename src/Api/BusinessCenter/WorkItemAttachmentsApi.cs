@@ -53,7 +53,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             int? top = null, int? skip = null)
         {
             // verify the required parameter 'workItemId' is set
-            if ((workItemId) == null)
+            if (workItemId == null)
                 throw new ApiException(400,
                     "Missing required parameter 'workItemId' when calling WorkItemAttachmentsApi->GetAttachments");
 
@@ -68,7 +68,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             ClearParams();
 
             // Always true here, because a null workItemId was rejected above.
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                     .ParameterToString(workItemId)); // path parameter
@@ -109,7 +109,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             AttachFiles(UserInfo userInfo, string workItemId, List<FileStream> attachmentsList)
         {
             // verify the required parameter 'workItemId' is set
-            if ((workItemId) == null)
+            if (workItemId == null)
                 throw new ApiException(400,
                     "Missing required parameter 'workItemId' when calling WorkItemAttachmentsApi->AttachFiles");
 
@@ -121,7 +121,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // cleared along with the old parameters.
             ClearParams();
 
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                     .ParameterToString(workItemId)); // path parameter
@@ -163,7 +163,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             ExportAttachment(UserInfo userInfo, string id, string workItemId, string driveId = null)
         {
             // verify the required parameter 'id' is set
-            if ((id) == null)
+            if (id == null)
                 throw new ApiException(400,
                     "Missing required parameter 'id' when calling WorkItemAttachmentsApi->ExportAttachment");
 
@@ -174,26 +174,26 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
                     "Missing required parameter 'apiVersion' when calling WorkItemAttachmentsApi->ExportAttachment");
 
             // verify the required parameter 'workItemId' is set
-            if ((workItemId) == null)
+            if (workItemId == null)
                 throw new ApiException(400,
                     "Missing required parameter 'workItemId' when calling WorkItemAttachmentsApi->ExportAttachment");
 
             // Clears parameters from the earlier call before both path segments and the optional
             // query are added.
             ClearParams();
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter
             // Both id and workItemId must be filled, since the path template holds both
             // placeholders.
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                         .ParameterToString(workItemId)); // path parameter
             // driveId is sent as a query parameter only when the caller supplies one. Otherwise no
             // driveId entry is added.
-            if ((driveId) != null)
+            if (driveId != null)
                 QueryParams.AddRange(Configuration.ApiClient
                     .ParameterToKeyValuePairs("", "driveId", driveId)); // query parameter
 

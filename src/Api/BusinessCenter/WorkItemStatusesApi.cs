@@ -41,7 +41,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             GetLatestStatus(UserInfo userInfo, string workItemId)
         {
             // verify the required parameter 'workItemId' is set
-            if ((workItemId) == null)
+            if (workItemId == null)
                 throw new ApiException(400,
                     "Missing required parameter 'workItemId' when calling WorkItemStatusesApi->GetLatestStatus");
 
@@ -86,13 +86,13 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
                     "Missing required parameter 'apiVersion' when calling WorkItemStatusesApi->AddStatus");
 
             // verify the required parameter 'body' is set
-            if ((body) == null)
+            if (body == null)
                 throw new ApiException(400,
                     "Missing required parameter 'body' when calling WorkItemStatusesApi->AddStatus");
 
             ClearParams();
 
-            if ((workItemId) != null)
+            if (workItemId != null)
                 PathParams.Add("workItemId",
                     Configuration.ApiClient
                     .ParameterToString(workItemId)); // path parameter

@@ -60,7 +60,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
 
             // The argument is named key, but the path placeholder is workItemKey. The name used
             // here must match the template below.
-            if ((key) != null)
+            if (key != null)
                 PathParams.Add("workItemKey",
                     Configuration.ApiClient
                     .ParameterToString(key)); // path parameter
@@ -107,7 +107,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             ClearParams();
 
             // The value fills the {id} placeholder of the WorkItemTypes path.
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter
@@ -180,7 +180,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             DeleteWorkItem(UserInfo userInfo, string id)
         {
             // verify the required parameter 'id' is set
-            if ((id) == null)
+            if (id == null)
                 throw new ApiException(400,
                     "Missing required parameter 'id' when calling WorkItemsApi->DeleteWorkItem");
 
@@ -192,7 +192,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // Clears earlier parameters on this instance before the id is added to the path.
             ClearParams();
 
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter
@@ -231,7 +231,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // NullReferenceException.
             var id = body?.Id?.ToString();
             // verify the required parameter 'id' is set
-            if ((id) == null)
+            if (id == null)
                 throw new ApiException(400,
                     "Missing required parameter 'id' when calling WorkItemsApi->UpdateWorkItem");
  
@@ -245,7 +245,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
 
             // The same body.Id fills the path and also travels inside the body, so the two always
             // agree.
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter
@@ -284,7 +284,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             AssignWorkItem(UserInfo userInfo, string id, string assignedTo = null, Model.BusinessCenter.WorkItem.WorkItem body = null)
         {
             // verify the required parameter 'id' is set
-            if ((id) == null)
+            if (id == null)
                 throw new ApiException(400,
                     "Missing required parameter 'id' when calling WorkItemsApi->AssignWorkItem");
 
@@ -296,14 +296,14 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
 
             ClearParams();
 
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter
 
             // AssignedTo is sent only when given. Per the remarks, without it the server assigns
             // the item to the logged-in user.
-            if ((assignedTo) != null)
+            if (assignedTo != null)
                 QueryParams.AddRange(Configuration.ApiClient
                     .ParameterToKeyValuePairs("", "AssignedTo", assignedTo)); // query parameter
 
@@ -345,7 +345,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             ExportWorkItem(UserInfo userInfo, string id)
         {
             // verify the required parameter 'id' is set
-            if ((id) == null)
+            if (id == null)
                 throw new ApiException(400,
                     "Missing required parameter 'id' when calling WorkItemsApi->ExportFile");
 
@@ -358,7 +358,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             // added.
             ClearParams();
 
-            if ((id) != null)
+            if (id != null)
                 PathParams.Add("id",
                     Configuration.ApiClient
                     .ParameterToString(id)); // path parameter

@@ -41,7 +41,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
             GetWorkQueueByName(UserInfo userInfo, string name)
         {
             // verify the required parameter 'name' is set
-            if ((name) == null)
+            if (name == null)
                 throw new ApiException(400,
                     "Missing required parameter 'name' when calling WorkQueuesApi->GetWorkQueueByName");
 

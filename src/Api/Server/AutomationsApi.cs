@@ -107,7 +107,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             // empty id stays as it is. So does any id that already contains "global" anywhere,
             // which keeps repeated calls from prefixing twice. The new value is written back to
             // the caller's userInfo and stays there for later calls.
-            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : string.Concat("global,", userInfo.AppId);
+            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : "global," + userInfo.AppId;
 
             var path = "/api/v{apiVersion}/Automations/view";
             var response = await MakeRequest(Method.Get, "GetAllView", path, userInfo, filter, orderBy, top, skip);
@@ -131,7 +131,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             
             // This is the same rewrite as in GetAllView, and it is likewise kept on the caller's
             // userInfo.
-            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : string.Concat("global,", userInfo.AppId);
+            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : "global," + userInfo.AppId;
 
             ClearParams();
             if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter
@@ -157,7 +157,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             if (userInfo.ApiVersion == null)
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling AutomationsApi->ExportFile");
 
-            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : string.Concat("global,", userInfo.AppId);
+            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : "global," + userInfo.AppId;
 
             ClearParams();
             if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter

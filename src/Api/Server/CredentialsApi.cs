@@ -116,10 +116,10 @@ namespace RenlaTo.Platform.SDK.Api.Server
                 throw new ApiException(400, "Missing required parameter 'apiVersion' when calling CredentialsApi->GetById");
 
             // The app id is prefixed with "global," and written back to the caller's userInfo:
-            // "ops" becomes "ops" prefixed to "global,ops". An id that is null, empty or already
+            // "ops" becomes "global,ops". An id that is null, empty or already
             // contains "global" is left alone. GetCredentialByName does not do this, so it sends
             // whatever AppId an earlier call left behind.
-            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : string.Concat("global,", userInfo.AppId);
+            userInfo.AppId = string.IsNullOrEmpty(userInfo.AppId) || userInfo.AppId.Contains("global") ? userInfo.AppId : "global," + userInfo.AppId;
 
             ClearParams();
             if (id != null) PathParams.Add("id", Configuration.ApiClient.ParameterToString(id)); // path parameter
