@@ -118,7 +118,7 @@ namespace RenlaTo.Platform.SDK.Api.Server
             var path_ = "/api/v{apiVersion}/Storage/Drives/{driveId}/Files";
 
             // make the HTTP request
-            var response = await MakeRequest(
+            await MakeRequest(
                 Method.Post,
                 "Upload",
                 path_,

@@ -490,8 +490,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
             {
                 // The null-conditional makes a response without data return null instead of
                 // throwing. Callers must handle a null decision.
-                var action = workItemActionApi.GetLatestAction(userInfo, workItemId).Result.Data?.Decision;
-                return action;
+                return workItemActionApi.GetLatestAction(userInfo, workItemId).Result.Data?.Decision;
             }
             catch (Exception ex)
             {

@@ -70,8 +70,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
             {
                 // .Result blocks and wraps any failure in an AggregateException, which the type
                 // check below unwraps.
-                IntegrationEvent result = apiInstance.GetBusinessEventByName(userInfo, eventName).Result.Data;
-                return result;
+                return apiInstance.GetBusinessEventByName(userInfo, eventName).Result.Data;
             }
             catch (Exception ex)
             {
@@ -100,13 +99,11 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
         /// </summary>
         private static IntegrationEventsApi GetApiInstance(UserInfo userInfo)
         {
-            var apiInstance = new IntegrationEventsApi(
+            return new IntegrationEventsApi(
                 userInfo.ServerUrl,
                 userInfo.Token,
                 userInfo.VerifySSLCertificate,
                 userInfo.ServerSessionCookie);
-
-            return apiInstance;
         }
     }
 }

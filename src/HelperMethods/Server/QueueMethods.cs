@@ -27,8 +27,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                 var apiInstance = GetApiInstance(userInfo);
                 try
                 {
-                    var queue = apiInstance.GetQueueByName(userInfo, name).Result.Data;
-                    return queue;
+                    return apiInstance.GetQueueByName(userInfo, name).Result.Data;
                 }
                 catch (Exception e)
                 {
@@ -55,10 +54,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
                 var apiInstance = GetApiInstance(userInfo);
                 try
                 {
-                    // queue is overwritten only on success, so a retry sends the queue the caller
-                    // passed in.
-                    queue = apiInstance.Create(userInfo, queue).Result.Data;
-                    return queue;
+                    return apiInstance.Create(userInfo, queue).Result.Data;
                 }
                 catch (Exception e)
                 {

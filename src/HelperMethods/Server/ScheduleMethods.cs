@@ -21,8 +21,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Server
             var apiInstance = GetApiInstance(userInfo);
             try
             {
-                var schedule = apiInstance.GetViewByName(userInfo, scheduleName).Result.Data;
-                return schedule;
+                return apiInstance.GetViewByName(userInfo, scheduleName).Result.Data;
             }
             catch (Exception e)
             {

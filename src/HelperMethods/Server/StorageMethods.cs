@@ -167,18 +167,12 @@ public static class StorageMethods
     /// </summary>
     private static StorageDrivesApi GetDriveApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.ServerUrl;
-        var token = userInfo.Token;
-        var instance = new StorageDrivesApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.ServerSessionCookie);
-        return instance;
+        return new StorageDrivesApi(userInfo.ServerUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.ServerSessionCookie);
     }
 
     private static StorageFilesApi GetStorageApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.ServerUrl;
-        var token = userInfo.Token;
-        var instance = new StorageFilesApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.ServerSessionCookie);
-        return instance;
+        return new StorageFilesApi(userInfo.ServerUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.ServerSessionCookie);
     }
     #endregion Private
 }

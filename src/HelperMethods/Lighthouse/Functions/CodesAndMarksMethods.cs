@@ -70,9 +70,7 @@ public class CodesAndMarksMethods
             // in the catch below.
             using var _file = new FileStream(filePath, FileMode.Open, FileAccess.Read);
 
-            var readBarcodeResponse = qrCodeInstance.ReadBarcode(userInfo, _file).Result;
-
-            return readBarcodeResponse.Data;
+            return qrCodeInstance.ReadBarcode(userInfo, _file).Result.Data;
         }
         catch (Exception ex)
         {
@@ -143,10 +141,7 @@ public class CodesAndMarksMethods
 
     private static CodesAndMarksApi GetApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.LighthouseUrl;
-        var token = userInfo.Token;
-        var instance = new CodesAndMarksApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
-        return instance;
+        return new CodesAndMarksApi(userInfo.LighthouseUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
     }
     #endregion Private
 }

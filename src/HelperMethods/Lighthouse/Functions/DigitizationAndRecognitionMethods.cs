@@ -57,10 +57,7 @@ public class DigitizationAndRecognitionMethods
 
     private static DigitizationAndRecognitionApi GetApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.LighthouseUrl;
-        var token = userInfo.Token;
-        var instance = new DigitizationAndRecognitionApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
-        return instance;
+        return new DigitizationAndRecognitionApi(userInfo.LighthouseUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
     }
     #endregion Private
 }

@@ -162,9 +162,7 @@ public class ImageAndObjectRecognitionMethods
             var modelRequest = JsonConvert.SerializeObject(new ImageClassificationViewModel() { Image = imageString, Labels = labels });
             // Serialized twice, so the body is the JSON text sent as one quoted string.
             var requestData = JsonConvert.SerializeObject(modelRequest);
-            var response = iorInstance.ClassifyObjectsInImage(userInfo, requestData).Result.Data;
-
-            return response;
+            return iorInstance.ClassifyObjectsInImage(userInfo, requestData).Result.Data;
         }
         catch (Exception ex)
         {
@@ -236,10 +234,7 @@ public class ImageAndObjectRecognitionMethods
 
     private static ImageAndObjectRecognitionApi GetApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.LighthouseUrl;
-        var token = userInfo.Token;
-        var instance = new ImageAndObjectRecognitionApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
-        return instance;
+        return new ImageAndObjectRecognitionApi(userInfo.LighthouseUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
     }
     #endregion Private
 }

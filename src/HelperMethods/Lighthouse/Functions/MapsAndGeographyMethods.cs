@@ -24,9 +24,7 @@ public static class MapsAndGeographyMethods
             // {"a":1} goes out as "{\"a\":1}".
             var requestData = JsonConvert.SerializeObject(modelRequest);
 
-            var response = mgInstance.GetAddressFromCoordinates(userInfo, requestData).Result.Data;
-
-            return response;
+            return mgInstance.GetAddressFromCoordinates(userInfo, requestData).Result.Data;
         }
         catch (Exception ex)
         {
@@ -67,9 +65,7 @@ public static class MapsAndGeographyMethods
             var modelRequest = JsonConvert.SerializeObject(new TextViewModel() { Text = address });
             var requestData = JsonConvert.SerializeObject(modelRequest);
 
-            var response = mgInstance.GetCoordinatesFromAddress(userInfo, requestData).Result.Data;
-
-            return response;
+            return mgInstance.GetCoordinatesFromAddress(userInfo, requestData).Result.Data;
         }
         catch (Exception ex)
         {
@@ -103,10 +99,7 @@ public static class MapsAndGeographyMethods
 
     private static MapsAndGeographyApi GetApiInstance(UserInfo userInfo)
     {
-        var serverUrl = userInfo.LighthouseUrl;
-        var token = userInfo.Token;
-        var instance = new MapsAndGeographyApi(serverUrl, token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
-        return instance;
+        return new MapsAndGeographyApi(userInfo.LighthouseUrl, userInfo.Token, userInfo.VerifySSLCertificate, userInfo.LighthouseSessionCookie);
     }
     #endregion Private
 }

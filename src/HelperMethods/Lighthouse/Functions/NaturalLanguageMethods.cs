@@ -180,12 +180,10 @@ namespace RenlaTo.Platform.SDK.HelperMethods.Lighthouse.Functions
         /// </summary>
         private static NaturalLanguageApi GetApiInstance(UserInfo userInfo)
         {
-            var natLangApi = new NaturalLanguageApi(userInfo.LighthouseUrl,
-                                               userInfo.Token,
-                                               userInfo.VerifySSLCertificate,
-                                               userInfo.LighthouseSessionCookie);
-
-            return natLangApi;
+            return new NaturalLanguageApi(userInfo.LighthouseUrl,
+                                          userInfo.Token,
+                                          userInfo.VerifySSLCertificate,
+                                          userInfo.LighthouseSessionCookie);
         }
     }
 }

@@ -95,9 +95,8 @@ namespace RenlaTo.Platform.SDK.Model.Server.Credentials
 		public override string ToString()
 		{
 			// AppDefinitionId is printed under the label AreaId.
-			var credential = $"[Name: {Name}\nId: {Id}\nProvider: {Provider}\nManager: {Manager}\nStartDate: {StartDate}\nEndDate: {EndDate}\nDomain: {Domain}\nUserName: {UserName}\nPasswordSecret: *Secure String*\nNextRotationPassword: *Secure String*\nPasswordHash: *Secure String*\nCertificate: *Secure String*\nAgentId: {AgentId}\nUserId: {UserId}\nCredentialPolicyId: {CredentialPolicyId}\nPublicKey: {PublicKey}\nPrivateKey: *Secure String*\nIsDeleted: {IsDeleted}\nDeletedBy: {DeletedBy}\nDeleteOn: {DeleteOn}\nCreatedBy: {CreatedBy}\nCreatedOn: {CreatedOn}\nTimestamp: {Timestamp}\nUpdatedOn: {UpdatedOn}\nUpdatedBy: {UpdatedBy}\n" +
+			return $"[Name: {Name}\nId: {Id}\nProvider: {Provider}\nManager: {Manager}\nStartDate: {StartDate}\nEndDate: {EndDate}\nDomain: {Domain}\nUserName: {UserName}\nPasswordSecret: *Secure String*\nNextRotationPassword: *Secure String*\nPasswordHash: *Secure String*\nCertificate: *Secure String*\nAgentId: {AgentId}\nUserId: {UserId}\nCredentialPolicyId: {CredentialPolicyId}\nPublicKey: {PublicKey}\nPrivateKey: *Secure String*\nIsDeleted: {IsDeleted}\nDeletedBy: {DeletedBy}\nDeleteOn: {DeleteOn}\nCreatedBy: {CreatedBy}\nCreatedOn: {CreatedOn}\nTimestamp: {Timestamp}\nUpdatedOn: {UpdatedOn}\nUpdatedBy: {UpdatedBy}\n" +
 				$"OrganizationId: {OrganizationId}\nAreaId: {AppDefinitionId}]";
-			return credential;
 		}
 	}
 }
