@@ -273,7 +273,7 @@ namespace RenlaTo.Platform.SDK.Api.BusinessCenter
         /// Permissions Required: WorkItem - Read, Create and Update
         /// </remarks>
         /// <param name="userInfo">User Information to perform api calls</param>
-        /// <param name="id">Id of the workItem to attatched to logged in user: supports ID or int key</param>
+        /// <param name="id">Id of the workItem to assign to the logged in user: supports ID or int key</param>
         /// <param name="assignedTo">Id of user to assign Work Item : supports ID or int key</param>
         /// <exception cref="ApiException">
         /// Update an WorkItem and automatically assigns it to the logged in user or specific user from the AssignedTo query parameter &lt;br /&gt; 

@@ -4,7 +4,6 @@ using IO = System.IO;
 using Method = RestSharp.Method;
 using RestResponse = RestSharp.RestResponse;
 using Net = System.Net;
-using Linq = System.Linq;
 using RenlaTo.Platform.SDK.Client;
 using RenlaTo.Platform.SDK.Api.General;
 using RenlaTo.Platform.SDK.Model.General.Auth;

@@ -29,7 +29,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         public static WorkQueue GetWorkQueueByName(UserInfo userInfo, string name, int count = 0)
         {
             // The client is built outside the try, so a failure while building it (for example a
-            // null userInfo) leaves unmapped and is never retried.
+            // null userInfo) reaches the caller unmapped and is never retried.
             WorkQueuesApi workQueuesApi = GetWorkQueueApiInstance(userInfo);
 
             try
@@ -159,7 +159,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItems API that returns the workItemType's name when queried by workItemType's ID.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemTypeId">The unqiue identifier for a specific WorkItemType.</param>
+        /// <param name="workItemTypeId">The unique identifier for a specific WorkItemType.</param>
         /// <param name="count">The number of iterations.</param>
         /// <returns>Returns the name of a Work Item Type with the given ID.</returns>
         public static string GetWorkItemType(UserInfo userInfo, Guid workItemTypeId, int count = 0)
@@ -209,7 +209,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// generating and returning a GUID.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemView">The WorkItem View that will be added added.</param>
+        /// <param name="workItemView">The WorkItem View that will be added.</param>
         /// <param name="count">The number of iterations.</param>
         /// <returns>Returns the newly created entity.</returns>
         public static WorkItem AddWorkItem(UserInfo userInfo, AddWorkItemViewModel workItemView, int count = 0)
@@ -323,7 +323,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItems API that assigns a WorkItem to a target user.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="assignedTo">The name of the entity that the WorkItem will be assigned to.</param>
         /// <param name="count">The number of iterations.</param>
         public static async Task AssignWorkItem(UserInfo userInfo, string workItemId, string assignedTo, int count = 0)
@@ -442,7 +442,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItemStatuses API that returns the latest (current) status of the WorkItem
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="count">The number of iterations.</param>
         public static string GetWorkItemStatus(UserInfo userInfo, string workItemId, int count = 0)
         {
@@ -480,7 +480,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItemActions API that returns the latest (current) WorkItemAction of the WorkItem
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="count">The number of iterations.</param>
         public static string GetLatestWorkItemAction(UserInfo userInfo, string workItemId, int count = 0)
         {
@@ -517,7 +517,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItemStatuses API that posts a new WorkItemStatus.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="status">Valid values are "Pending", "In-Progress", "Completed", and "Failed"</param>
         /// <param name="count">The number of iterations.</param>
         public static string AddWorkItemStatus(UserInfo userInfo, string workItemId, WorkItemStatus status, int count = 0)
@@ -560,7 +560,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Can be sorted on these keys: id, workItemId, name.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="count">The number of iterations.</param>
         /// <returns>Returns the list of attachments.</returns>
         public static List<WorkItemAttachment> GetAttachments(UserInfo userInfo, string workItemId, int count = 0)
@@ -598,7 +598,7 @@ namespace RenlaTo.Platform.SDK.HelperMethods.BusinessCenter
         /// Calls the WorkItemAttachments API that attaches a file to the WorkItem.
         /// </summary>
         /// <param name="userInfo">The user credentials to be used for accessing RenlaTo Server.</param>
-        /// <param name="workItemId">The unqiue identifier for a specific WorkItem.</param>
+        /// <param name="workItemId">The unique identifier for a specific WorkItem.</param>
         /// <param name="attachments">Path to the file to be attached.</param>
         /// <param name="count">The number of iterations.</param>
         public static async Task AttachFiles(UserInfo userInfo, Guid? workItemId, List<string> attachments, int count = 0)
