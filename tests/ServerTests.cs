@@ -17,13 +17,13 @@ namespace RenlaTo.Platform.SDK.Tests;
 /// business events.
 /// </summary>
 [Collection(nameof(StandInCollection))]
-public class ServerJobTests
+public class ServerTests
 {
     private const string AgentId = "a1000000-0000-4000-8000-000000000001";
     private readonly StandInFixture _fixture;
     private readonly UserInfo _userInfo;
 
-    public ServerJobTests(StandInFixture fixture)
+    public ServerTests(StandInFixture fixture)
     {
         _fixture = fixture;
         _userInfo = fixture.SignIn();

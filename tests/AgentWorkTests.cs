@@ -16,14 +16,14 @@ namespace RenlaTo.Platform.SDK.Tests;
 /// Agents, jobs, queue items and their attachments, schedules and storage.
 /// </summary>
 [Collection(nameof(StandInCollection))]
-public class WorkJobTests
+public class AgentWorkTests
 {
     private const string Agent01 = "a1000000-0000-4000-8000-000000000001";
     private const string Agent02 = "a1000000-0000-4000-8000-000000000002";
     private readonly StandInFixture _fixture;
     private readonly UserInfo _userInfo;
 
-    public WorkJobTests(StandInFixture fixture)
+    public AgentWorkTests(StandInFixture fixture)
     {
         _fixture = fixture;
         _userInfo = fixture.SignIn();
